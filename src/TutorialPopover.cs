@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using AssemblyCSharp;
 
 /// <summary>
 /// Lifts a UI element above the tutorial overlay by giving its Canvas overrideSorting with order 8.

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using AssemblyCSharp;
+
+/// <summary>
+/// Data source of the alien list: one AlienTableViewCell per alien of the current planet. The
+/// table is built again whenever the planet's alien list is replaced (first load, warp, victory
+/// restart).
+/// </summary>
+public class AlienTableViewController : TableViewController
+{
+    public float rowHeight = 200f;
+
+    // The alien list the table was last built from.
+    private List<Alien> loadedAliens;
+    private bool needsReload;
+
+    protected override float cellHeight
+    {
+        get { return rowHeight; }
+    }
+
+    protected override List<object> dataList
+    {
+        get
+        {
+            List<Alien> aliens = CurrentAliens;
+            return aliens == null ? new List<object>() : aliens.Cast<object>().ToList();
+        }
+    }
+
+    private static List<Alien> CurrentAliens
+    {
+        get
+        {
+            Planet planet = SingletonBehaviour<GameManager>.Instance.CurrentPlanet;
+            return planet == null ? null : planet.Aliens;
+        }
+    }
+
+    protected override void Start()
+    {
+        loadedAliens = CurrentAliens;
+        base.Start();
+    }
+
+    void OnEnable()
+    {
+        GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
+    }
+
+    void OnDisable()
+    {
+        GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
+    }
+
+    void Update()
+    {
+        // The reference check also covers a table built before GameManager had loaded the planet.
+        if (tableView != null && (needsReload || CurrentAliens != loadedAliens))
+        {
+            needsReload = false;
+            loadedAliens = CurrentAliens;
+            tableView.ReloadData();
+        }
+    }
+
+    private void GameManager_OnPlanetProgressReset()
+    {
+        // Rebuilt on the next frame, once the reset has finished.
+        needsReload = true;
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for GooglePlayGames.PlayGamesPlatform (the Google Play Games plugin), not the real
+// service: Activate only hands back the one instance; the stand-in UnityEngine.Social answers the
+// social calls itself.
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform
+    {
+        private static PlayGamesPlatform instance;
+
+        public static bool DebugLogEnabled { get; set; }
+
+        public static PlayGamesPlatform Instance
+        {
+            get
+            {
+                if (instance == null)
+                    instance = new PlayGamesPlatform();
+                return instance;
+            }
+        }
+
+        public static PlayGamesPlatform Activate()
+        {
+            return Instance;
+        }
+    }
+}

@@ -1,0 +1,197 @@
+// Stand-in for iTween (the outside tweening asset, global namespace), not the real asset: only
+// Hash, ValueTo for float values, Stop(GameObject) and a few ease types.
+// ValueTo adds an iTween component to its target; each frame (Update, Time.deltaTime) it eases
+// from "from" to "to" over "time" seconds (default 1) with "easetype" (default easeOutExpo, as in
+// the asset) and calls the "onupdate" method by name with the current value on every component
+// of "onupdatetarget" (default: the target) that declares it; the last call gets exactly "to";
+// then the component removes itself.
+// Deliberate difference from the asset: the asset sends the value with SendMessage, so a method
+// whose parameter is not a float (e.g. the game's Map.TweenXCoordCallback(int)) would not accept
+// it. Here the value is converted to the method's parameter type with Convert.ChangeType (to int
+// it rounds to the nearest whole number, halves to even), so such callbacks do get called.
+using System;
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+    public enum EaseType
+    {
+        linear,
+        easeInQuad,
+        easeOutQuad,
+        easeInOutQuad,
+        easeInCubic,
+        easeOutCubic,
+        easeInOutCubic,
+        easeInExpo,
+        easeOutExpo,
+        easeInOutExpo
+    }
+
+    private float from;
+    private float to;
+    private float duration;
+    private EaseType easeType;
+    private GameObject updateTarget;
+    private string updateMethod;
+    private float elapsed;
+    private bool stopped;
+
+    /// <summary>Makes a Hashtable from alternating keys and values (keys are lower-cased).</summary>
+    public static Hashtable Hash(params object[] args)
+    {
+        Hashtable hashTable = new Hashtable(args.Length / 2);
+        if (args.Length % 2 != 0)
+        {
+            Debug.LogError("Tween Error: Hash requires an even number of arguments!");
+            return null;
+        }
+        for (int i = 0; i < args.Length - 1; i += 2)
+        {
+            object key = args[i] is string ? ((string)args[i]).ToLowerInvariant() : args[i];
+            hashTable[key] = args[i + 1];
+        }
+        return hashTable;
+    }
+
+    /// <summary>Tweens a float from "from" to "to", calling "onupdate" with the value each frame.</summary>
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        if (target == null || args == null)
+        {
+            Debug.LogError("iTween Error: ValueTo() needs a target and arguments.");
+            return;
+        }
+        if (!args.Contains("from") || !args.Contains("to") || !(args["onupdate"] is string))
+        {
+            Debug.LogError("iTween Error: ValueTo() requires 'from', 'to' and an 'onupdate' callback function.");
+            return;
+        }
+
+        iTween tween = target.AddComponent<iTween>();
+        tween.from = Convert.ToSingle(args["from"]);
+        tween.to = Convert.ToSingle(args["to"]);
+        tween.duration = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
+        tween.easeType = ReadEaseType(args["easetype"]);
+        tween.updateTarget = args["onupdatetarget"] as GameObject ?? target;
+        tween.updateMethod = (string)args["onupdate"];
+    }
+
+    /// <summary>Stops and removes every iTween on the object.</summary>
+    public static void Stop(GameObject target)
+    {
+        if (target == null)
+            return;
+        foreach (iTween tween in target.GetComponents<iTween>())
+        {
+            tween.stopped = true;
+            Destroy(tween);
+        }
+    }
+
+    void Update()
+    {
+        if (stopped)
+            return;
+        if (updateMethod == null)
+        {
+            // Not made by ValueTo (e.g. a copy from Instantiate): nothing to tween.
+            stopped = true;
+            Destroy(this);
+            return;
+        }
+
+        elapsed += Time.deltaTime;
+        float percentage = duration <= 0f ? 1f : Math.Min(elapsed / duration, 1f);
+        float value = percentage >= 1f ? to : from + (to - from) * Ease(easeType, percentage);
+        if (percentage >= 1f)
+        {
+            stopped = true;
+            Destroy(this);
+        }
+        SendUpdate(value);
+    }
+
+    private void SendUpdate(float value)
+    {
+        // Like SendMessage: only an active target, every MonoBehaviour that has the method.
+        if (updateTarget == null || !updateTarget.activeInHierarchy)
+            return;
+
+        bool received = false;
+        foreach (MonoBehaviour component in updateTarget.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo method = FindMethod(component.GetType(), updateMethod);
+            if (method == null)
+                continue;
+            received = true;
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] arguments = null;
+            if (parameters.Length == 1)
+            {
+                Type parameterType = parameters[0].ParameterType;
+                arguments = new object[] { parameterType.IsAssignableFrom(typeof(float)) ? (object)value : Convert.ChangeType(value, parameterType) };
+            }
+            method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, arguments, null);
+        }
+        if (!received)
+        {
+            Debug.LogError("iTween: no component of " + updateTarget.name + " has a method " + updateMethod);
+        }
+    }
+
+    // The most derived instance method of that name taking at most one parameter.
+    private static MethodInfo FindMethod(Type type, string name)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (method.Name == name && method.GetParameters().Length <= 1)
+                    return method;
+            }
+        }
+        return null;
+    }
+
+    private static EaseType ReadEaseType(object value)
+    {
+        if (value is EaseType)
+            return (EaseType)value;
+        if (value is string)
+            return (EaseType)Enum.Parse(typeof(EaseType), (string)value, true);
+        return EaseType.easeOutExpo;
+    }
+
+    // Maps 0..1 elapsed to 0..1 progress.
+    private static float Ease(EaseType ease, float t)
+    {
+        switch (ease)
+        {
+            case EaseType.easeInQuad:
+                return t * t;
+            case EaseType.easeOutQuad:
+                return t * (2f - t);
+            case EaseType.easeInOutQuad:
+                return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
+            case EaseType.easeInCubic:
+                return t * t * t;
+            case EaseType.easeOutCubic:
+                return (t - 1f) * (t - 1f) * (t - 1f) + 1f;
+            case EaseType.easeInOutCubic:
+                return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
+            case EaseType.easeInExpo:
+                return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
+            case EaseType.easeOutExpo:
+                return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
+            case EaseType.easeInOutExpo:
+                if (t <= 0f) return 0f;
+                if (t >= 1f) return 1f;
+                return t < 0.5f ? (float)Math.Pow(2, 20 * t - 10) / 2f : (2f - (float)Math.Pow(2, -20 * t + 10)) / 2f;
+            default:
+                return t;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.UI.Graphic (Unity UI package), not the real engine: a color and the
+// object's RectTransform; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        /// <summary>The object's transform, a RectTransform (AddComponent makes it one: RequireComponent).</summary>
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+    }
+}

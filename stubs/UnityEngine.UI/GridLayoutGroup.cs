@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.UI.GridLayoutGroup (Unity UI package), not the real engine: cell size
+// and column count as plain values (Unity's defaults: 100 x 100, 2); children are not laid out.
+namespace UnityEngine.UI
+{
+    public class GridLayoutGroup : LayoutGroup
+    {
+        [SerializeField]
+        private Vector2 m_CellSize = new Vector2(100f, 100f);
+        [SerializeField]
+        private int m_ConstraintCount = 2;
+
+        public Vector2 cellSize
+        {
+            get { return m_CellSize; }
+            set { m_CellSize = value; }
+        }
+
+        public int constraintCount
+        {
+            get { return m_ConstraintCount; }
+            set { m_ConstraintCount = value < 1 ? 1 : value; }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.UI.Selectable (Unity UI package), not the real engine: only the
+// interactable flag; no navigation, transitions or pointer handling.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField]
+        private bool m_Interactable = true;
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        /// <summary>True when the selectable can be used (interactable).</summary>
+        public virtual bool IsInteractable()
+        {
+            return m_Interactable;
+        }
+    }
+}
