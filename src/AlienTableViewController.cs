@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.UI;
 using AssemblyCSharp;
 
 /// <summary>
@@ -10,6 +11,7 @@ using AssemblyCSharp;
 public class AlienTableViewController : TableViewController
 {
     public float rowHeight = 200f;
+    public Text collectionQuantityText;
 
     // The alien list the table was last built from.
     private List<Alien> loadedAliens;
@@ -42,6 +44,11 @@ public class AlienTableViewController : TableViewController
     {
         loadedAliens = CurrentAliens;
         base.Start();
+
+        if (collectionQuantityText != null)
+        {
+            ShowCollectionQuantity();
+        }
     }
 
     void OnEnable()
@@ -63,6 +70,28 @@ public class AlienTableViewController : TableViewController
             loadedAliens = CurrentAliens;
             tableView.ReloadData();
         }
+    }
+
+    /// <summary>
+    /// The hiring setting button: steps through 1, 10, 100 and Max, which GetQuantityToBuy reads.
+    /// </summary>
+    public void OnCollectionQuantityButton()
+    {
+        Settings settings = SingletonBehaviour<GameManager>.Instance.TheSettings;
+        Settings.CollectionQuantity[] order = { Settings.CollectionQuantity.One, Settings.CollectionQuantity.Ten,
+            Settings.CollectionQuantity.OneHundred, Settings.CollectionQuantity.Max };
+        settings.TheCollectionQuantity = order[(System.Array.IndexOf(order, settings.TheCollectionQuantity) + 1) % order.Length];
+        ShowCollectionQuantity();
+    }
+
+    /// <summary>
+    /// The button's label follows the saved setting from the start, not only after a tap.
+    /// </summary>
+    private void ShowCollectionQuantity()
+    {
+        Settings settings = SingletonBehaviour<GameManager>.Instance.TheSettings;
+        collectionQuantityText.text = settings.TheCollectionQuantity == Settings.CollectionQuantity.Max
+            ? "Max" : "x" + (int)settings.TheCollectionQuantity;
     }
 
     private void GameManager_OnPlanetProgressReset()

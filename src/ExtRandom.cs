@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 /// <summary>
@@ -12,25 +11,10 @@ public static class ExtRandom<T>
     /// </summary>
     public static T WeightedChoice(IList<T> values, int[] weights)
     {
-        if (values == null || weights == null || values.Count != weights.Length)
-        {
-            throw new ArgumentException("values and weights must pair by position");
-        }
-
         int totalWeight = 0;
         foreach (int weight in weights)
         {
-            if (weight < 0)
-            {
-                throw new ArgumentException("weights must not be negative");
-            }
-
             totalWeight += weight;
-        }
-
-        if (totalWeight <= 0)
-        {
-            throw new ArgumentException("at least one weight must be positive");
         }
 
         // The int Range excludes its maximum, so the roll is 0 to totalWeight - 1 and each value
