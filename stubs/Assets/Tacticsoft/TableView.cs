@@ -101,21 +101,10 @@ namespace Tacticsoft
         /// <summary>Removes from the pool and returns a cell with that identifier, or null when none is pooled.</summary>
         public TableViewCell GetReusableCell(string reuseIdentifier)
         {
-            for (int i = m_ReusableCells.Count - 1; i >= 0; i--)
-            {
-                TableViewCell cell = m_ReusableCells[i];
-                if (cell == null)
-                {
-                    // Destroyed meanwhile.
-                    m_ReusableCells.RemoveAt(i);
-                }
-                else if (cell.reuseIdentifier == reuseIdentifier)
-                {
-                    m_ReusableCells.RemoveAt(i);
-                    return cell;
-                }
-            }
-            return null;
+            // The oldest pooled cell first, so a reload hands the cells back in their old row order.
+            TableViewCell cell = m_ReusableCells.Find(x => x != null && x.reuseIdentifier == reuseIdentifier);
+            m_ReusableCells.Remove(cell);
+            return cell;
         }
 
         private void StoreCellForReuse(TableViewCell cell)

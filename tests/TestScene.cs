@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Reflection;
+using AssemblyCSharp;
+using BackendClient;
+using UnityEngine;
+
+/// <summary>
+/// The one scene helper of the tests: a fresh engine, an empty PlayerPrefs file, a fixed random
+/// seed and the scene as the player builds it. Restart starts the game again from the same file,
+/// as a second launch of the program would.
+/// </summary>
+public static class TestScene
+{
+    public static GameManager Game
+    {
+        get { return GameManager.Instance; }
+    }
+
+    public static User Player
+    {
+        get { return ClientManager.Instance.TheClient.TheUser; }
+    }
+
+    public static Currency Supplies
+    {
+        get { return Player.GetCurrencyMatchingShortCode(GameManager.SuppliesCurrencyCode); }
+    }
+
+    public static void StartNewGame()
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+        PlayerPrefs.DeleteAll();
+        Launch();
+    }
+
+    /// <summary>
+    /// Quits the game and launches it again from the saved file; whileClosed may change the save
+    /// in between.
+    /// </summary>
+    public static void Restart(Action whileClosed = null)
+    {
+        Engine.SendApplicationQuit();
+        if (whileClosed != null)
+        {
+            whileClosed();
+            PlayerPrefs.Save();
+        }
+        // Setting the path reads the file again, as a new process would.
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        Launch();
+    }
+
+    /// <summary>A tap as the player does it, then one frame; false when the tap was refused.</summary>
+    public static bool Tap(string path)
+    {
+        bool tapped = GameScene.Tap(path).StartsWith("tapped");
+        Engine.Step(1f / 30f);
+        return tapped;
+    }
+
+    public static bool IsActive(string path)
+    {
+        return GameScene.Find(path) != null;
+    }
+
+    public static void Run(float seconds)
+    {
+        Engine.Run(seconds);
+    }
+
+    private static void Launch()
+    {
+        Engine.Reset();
+        Social.Reset();
+        ClearGameEvents();
+        UnityEngine.Random.InitState(7);
+        GameScene.Build();
+        Engine.Step(1f / 30f);
+    }
+
+    /// <summary>
+    /// The game's events are static: a new process starts with none, so neither does a new test.
+    /// </summary>
+    private static void ClearGameEvents()
+    {
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !type.IsGenericTypeDefinition)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+        }
+    }
+}
