@@ -239,7 +239,8 @@ public static class GameScene
         ButtonWith("BuyAllButton", relics, shopView.OnBuyAllRelicUpgradesButton);
         indicators.RelicsButtonIndicator = Badge("RelicsBadge", ButtonWith("WarpButton", relics, shopView.OnWarpButton));
         Transform unobtainium = Make("Unobtainium", shop.transform).transform;
-        ButtonWith("SpeedUpgradesButton", unobtainium, menus.TriggerAlienSpeedUpgradeMenu);
+        Make("List", unobtainium).AddComponent<UnobtainiumShopListAdapter>().adapterPrefab =
+            RowPrefab<UnobtainiumUpgradeView>("UnobtainiumRow", "Buy").gameObject;
         ButtonWith("ProcessOreButton", unobtainium, gm.OnProcessOre);
 
         foreach (string panel in new[] { "Statistics", "Store", "Unlocks" })
@@ -690,15 +691,32 @@ public static class GameScene
         return null;
     }
 
-    /// <summary>The path of an object below the root, as Find takes it.</summary>
+    /// <summary>
+    /// The path of an active object below the root, as Find takes it: [n] where active siblings
+    /// share its name.
+    /// </summary>
     public static string PathOf(Transform t)
     {
-        string path = t.name;
-        for (Transform p = t.parent; p != null && p != root.transform; p = p.parent)
+        string path = null;
+        for (; t != null && t != root.transform; t = t.parent)
         {
-            path = p.name + "/" + path;
+            path = NameAmongSiblings(t) + (path == null ? "" : "/" + path);
         }
         return path;
+    }
+
+    private static string NameAmongSiblings(Transform t)
+    {
+        int nth = 0, same = 0;
+        foreach (Transform sibling in t.parent)
+        {
+            if (sibling.name == t.name && sibling.gameObject.activeInHierarchy)
+            {
+                same++;
+                nth = sibling == t ? same : nth;
+            }
+        }
+        return same > 1 ? t.name + "[" + nth + "]" : t.name;
     }
 
     /// <summary>

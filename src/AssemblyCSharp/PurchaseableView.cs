@@ -115,9 +115,8 @@ namespace AssemblyCSharp
         #region Event Handlers
         private void Currency_OnCurrencyQuantityChanged(Currency currency)
         {
-           // Refreshes only when the changed currency's short code equals the good's own short
-           // code.
-           if(currency.ShortCode == virtualGood.ShortCode)
+           // Refreshes only when the changed currency is the one the good is bought with.
+           if(currency.ShortCode == virtualGood.CurrencyShortCode)
             {
                 UpdateForData(virtualGood);
             }
