@@ -139,6 +139,7 @@ public class EconomyTests
         Assert.Equal(123, TestScene.Game.CurrentPlanet.MapAreas[1].SuppliesGathered);
         Assert.Equal(1, TestScene.Game.TheStatistics.NumProgressResets);
         Assert.False(TestScene.IsActive("Canvas/Loading"));
+        Assert.Equal(1, MenuAnimationManager.Instance.WarpParticlesAnimator.TriggerCount(MenuAnimationManager.WarpParticlesTrigger));
         // Each relic adds 2% to income; no more relics are owed for the same lifetime supplies.
         Assert.Equal(1 + expectedRelics * 0.02, TestScene.Game.GetRelicBonus(), 9);
         Assert.Equal(0, TestScene.Game.GetPotentialRelics());
@@ -190,6 +191,7 @@ public class EconomyTests
         Assert.False(TestScene.IsActive("Canvas/UnobtaniumWarning"));
         Assert.Equal(980, unobtainium.Quantity);
         Assert.InRange(TestScene.Supplies.Quantity, perDay - 2, perDay + 2);
+        Assert.Equal(1, Camera.main.GetComponent<Animator>().TriggerCount("TriggerWarpEffect"));
 
         // Longer ad bonus, claim relics, then the all-aliens speed, which leaves the shop.
         TestScene.Tap(rows + "[2]/BuyButton");

@@ -1,8 +1,8 @@
 // Stand-in for iTween (the outside tweening asset, global namespace), not the real asset: only
-// Hash, ValueTo for float values, Stop(GameObject) and a few ease types.
+// Hash, ValueTo for float values, Stop(GameObject) and the one ease type the game uses.
 // ValueTo adds an iTween component to its target; each frame (Update, Time.deltaTime) it eases
-// from "from" to "to" over "time" seconds (default 1) with "easetype" (default easeOutExpo, as in
-// the asset) and calls the "onupdate" method by name with the current value on every component
+// from "from" to "to" over "time" seconds (default 1) with easeOutQuad (whatever "easetype" says)
+// and calls the "onupdate" method by name with the current value on every component
 // of "onupdatetarget" (default: the target) that declares it; the last call gets exactly "to";
 // then the component removes itself.
 // Deliberate difference from the asset: the asset sends the value with SendMessage, so a method
@@ -18,22 +18,12 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        linear,
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInExpo,
-        easeOutExpo,
-        easeInOutExpo
+        easeOutQuad
     }
 
     private float from;
     private float to;
     private float duration;
-    private EaseType easeType;
     private GameObject updateTarget;
     private string updateMethod;
     private float elapsed;
@@ -74,7 +64,6 @@ public class iTween : MonoBehaviour
         tween.from = Convert.ToSingle(args["from"]);
         tween.to = Convert.ToSingle(args["to"]);
         tween.duration = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
-        tween.easeType = ReadEaseType(args["easetype"]);
         tween.updateTarget = args["onupdatetarget"] as GameObject ?? target;
         tween.updateMethod = (string)args["onupdate"];
     }
@@ -105,7 +94,8 @@ public class iTween : MonoBehaviour
 
         elapsed += Time.deltaTime;
         float percentage = duration <= 0f ? 1f : Math.Min(elapsed / duration, 1f);
-        float value = percentage >= 1f ? to : from + (to - from) * Ease(easeType, percentage);
+        // easeOutQuad.
+        float value = percentage >= 1f ? to : from + (to - from) * percentage * (2f - percentage);
         if (percentage >= 1f)
         {
             stopped = true;
@@ -154,44 +144,5 @@ public class iTween : MonoBehaviour
             }
         }
         return null;
-    }
-
-    private static EaseType ReadEaseType(object value)
-    {
-        if (value is EaseType)
-            return (EaseType)value;
-        if (value is string)
-            return (EaseType)Enum.Parse(typeof(EaseType), (string)value, true);
-        return EaseType.easeOutExpo;
-    }
-
-    // Maps 0..1 elapsed to 0..1 progress.
-    private static float Ease(EaseType ease, float t)
-    {
-        switch (ease)
-        {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return t * (2f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-            case EaseType.easeInCubic:
-                return t * t * t;
-            case EaseType.easeOutCubic:
-                return (t - 1f) * (t - 1f) * (t - 1f) + 1f;
-            case EaseType.easeInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-            case EaseType.easeInExpo:
-                return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
-            case EaseType.easeOutExpo:
-                return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f) return 0f;
-                if (t >= 1f) return 1f;
-                return t < 0.5f ? (float)Math.Pow(2, 20 * t - 10) / 2f : (2f - (float)Math.Pow(2, -20 * t + 10)) / 2f;
-            default:
-                return t;
-        }
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for UnityEngine.Social (Unity's social facade, here over Google Play Games), not the
 // real sign-in/leaderboard service, which is not rebuilt. Everything answers at once for one
-// local player: Authenticate succeeds (userName "LocalPlayer"); ReportScore/ReportProgress keep
-// the last value reported per id (read back from ReportedScores/ReportedProgress) and call back
-// true; LoadAchievements returns the reported achievements; the Show*UI calls only count that
-// they were asked; a leaderboard's LoadScores calls back true. Reset() starts afresh.
+// local player: Authenticate succeeds; ReportScore/ReportProgress keep the last value reported per
+// id (read back from ReportedScores/ReportedProgress) and call back true; LoadAchievements gives
+// one achievement per id reported; the Show*UI calls do nothing; a leaderboard's LoadScores calls
+// back true. Reset() forgets the reports.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -17,12 +17,6 @@ namespace UnityEngine
 
         /// <summary>Last progress (percent) reported per achievement id.</summary>
         public static readonly Dictionary<string, double> ReportedProgress = new Dictionary<string, double>();
-
-        /// <summary>How many times ShowLeaderboardUI was called.</summary>
-        public static int ShowLeaderboardUICount { get; private set; }
-
-        /// <summary>How many times ShowAchievementsUI was called.</summary>
-        public static int ShowAchievementsUICount { get; private set; }
 
         private static readonly LocalUser theLocalUser = new LocalUser();
 
@@ -47,12 +41,10 @@ namespace UnityEngine
 
         public static void ShowLeaderboardUI()
         {
-            ShowLeaderboardUICount++;
         }
 
         public static void ShowAchievementsUI()
         {
-            ShowAchievementsUICount++;
         }
 
         public static ILeaderboard CreateLeaderboard()
@@ -63,63 +55,32 @@ namespace UnityEngine
         /// <summary>Calls back with one IAchievement per achievement id reported so far.</summary>
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
-            List<IAchievement> result = new List<IAchievement>();
-            foreach (KeyValuePair<string, double> pair in ReportedProgress)
-                result.Add(new Achievement(pair.Key, pair.Value));
+            IAchievement[] result = new IAchievement[ReportedProgress.Count];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = new Achievement();
             if (callback != null)
-                callback(result.ToArray());
+                callback(result);
         }
 
-        /// <summary>Stand-in only: forgets reports and counters and signs the local user out.</summary>
+        /// <summary>Stand-in only: forgets the reports.</summary>
         public static void Reset()
         {
             ReportedScores.Clear();
             ReportedProgress.Clear();
-            ShowLeaderboardUICount = 0;
-            ShowAchievementsUICount = 0;
-            theLocalUser.SignOut();
         }
 
         private sealed class LocalUser : ILocalUser
         {
-            private bool isAuthenticated;
-
-            public string userName
-            {
-                get { return isAuthenticated ? "LocalPlayer" : string.Empty; }
-            }
-
-            public string id
-            {
-                get { return isAuthenticated ? "0" : string.Empty; }
-            }
-
-            public bool authenticated
-            {
-                get { return isAuthenticated; }
-            }
-
             public void Authenticate(Action<bool> callback)
             {
-                isAuthenticated = true;
                 if (callback != null)
                     callback(true);
-            }
-
-            public void SignOut()
-            {
-                isAuthenticated = false;
             }
         }
 
         private sealed class Leaderboard : ILeaderboard
         {
             public string id { get; set; }
-
-            public bool loading
-            {
-                get { return false; }
-            }
 
             public void LoadScores(Action<bool> callback)
             {
@@ -130,25 +91,6 @@ namespace UnityEngine
 
         private sealed class Achievement : IAchievement
         {
-            public Achievement(string id, double percentCompleted)
-            {
-                this.id = id;
-                this.percentCompleted = percentCompleted;
-            }
-
-            public string id { get; set; }
-
-            public double percentCompleted { get; set; }
-
-            public bool completed
-            {
-                get { return percentCompleted >= 100.0; }
-            }
-
-            public void ReportProgress(Action<bool> callback)
-            {
-                Social.ReportProgress(id, percentCompleted, callback);
-            }
         }
     }
 }

@@ -4,30 +4,18 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
+    public interface ILocalUser
     {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
-    {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 
     public interface ILeaderboard
     {
         string id { get; set; }
-        bool loading { get; }
         void LoadScores(Action<bool> callback);
     }
 
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-        void ReportProgress(Action<bool> callback);
     }
 }

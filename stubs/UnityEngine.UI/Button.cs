@@ -12,8 +12,6 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField]
-
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick

@@ -4,10 +4,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField]
         private Color m_Color = Color.white;
 
         public virtual Color color
@@ -16,7 +14,7 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
-        /// <summary>The object's transform, a RectTransform (AddComponent makes it one: RequireComponent).</summary>
+        /// <summary>The object's transform as a RectTransform (null on an object made without one).</summary>
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }

@@ -1,13 +1,21 @@
-// Stand-in for UnityEngine.UI.GridLayoutGroup (Unity UI package), not the real engine: cell size
-// and column count as plain values (Unity's defaults: 100 x 100, 2); children are not laid out.
+// Stand-in for UnityEngine.UI.GridLayoutGroup (Unity UI package), not the real engine: padding,
+// cell size and column count as plain values (Unity's defaults: 0, 100 x 100, 2); children are not
+// laid out.
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-    public class GridLayoutGroup : LayoutGroup
+    public class GridLayoutGroup : UIBehaviour
     {
-        [SerializeField]
+        private RectOffset m_Padding = new RectOffset();
         private Vector2 m_CellSize = new Vector2(100f, 100f);
-        [SerializeField]
         private int m_ConstraintCount = 2;
+
+        public RectOffset padding
+        {
+            get { return m_Padding; }
+            set { m_Padding = value; }
+        }
 
         public Vector2 cellSize
         {

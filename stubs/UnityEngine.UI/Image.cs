@@ -2,9 +2,8 @@
 // nothing is drawn.
 namespace UnityEngine.UI
 {
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        [SerializeField]
         private Sprite m_Sprite;
 
         public Sprite sprite

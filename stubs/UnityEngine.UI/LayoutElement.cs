@@ -4,12 +4,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField]
         private float m_PreferredWidth = -1f;
-        [SerializeField]
         private float m_PreferredHeight = -1f;
 
         public virtual float preferredWidth

@@ -1,25 +1,17 @@
 // Stand-in for UnityEngine.UI.ScrollRect (Unity UI package), not the real engine: keeps the
-// viewport/content references, scroll flags, velocity and normalized positions as plain values;
-// no dragging, inertia or layout of the content. StopMovement sets velocity to zero.
+// viewport/content references, scroll flags, velocity and the vertical normalized position as
+// plain values; no dragging, inertia or layout of the content. StopMovement sets velocity to zero.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField]
         private RectTransform m_Content;
-        [SerializeField]
         private RectTransform m_Viewport;
-        [SerializeField]
         private bool m_Horizontal = true;
-        [SerializeField]
         private bool m_Vertical = true;
         private Vector2 m_Velocity;
-        [SerializeField]
-        private float m_HorizontalNormalizedPosition = 0f;
-        [SerializeField]
         private float m_VerticalNormalizedPosition = 1f;
 
         public RectTransform content
@@ -50,13 +42,6 @@ namespace UnityEngine.UI
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
-        }
-
-        /// <summary>0 = left edge, 1 = right edge.</summary>
-        public float horizontalNormalizedPosition
-        {
-            get { return m_HorizontalNormalizedPosition; }
-            set { m_HorizontalNormalizedPosition = value; }
         }
 
         /// <summary>0 = bottom, 1 = top.</summary>

@@ -6,19 +6,12 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        [SerializeField]
         private bool m_Interactable = true;
 
         public bool interactable
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        /// <summary>True when the selectable can be used (interactable).</summary>
-        public virtual bool IsInteractable()
-        {
-            return m_Interactable;
         }
     }
 }

@@ -2,9 +2,8 @@
 // no font or rendering.
 namespace UnityEngine.UI
 {
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
-        [SerializeField]
         private string m_Text = string.Empty;
 
         public virtual string text

@@ -14,29 +14,18 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        [SerializeField]
-
         private bool m_IsOn;
 
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value, true); }
-        }
-
-        /// <summary>Sets isOn without raising onValueChanged.</summary>
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
-        }
-
-        private void Set(bool value, bool sendCallback)
-        {
-            if (m_IsOn == value)
-                return;
-            m_IsOn = value;
-            if (sendCallback)
+            set
+            {
+                if (m_IsOn == value)
+                    return;
+                m_IsOn = value;
                 onValueChanged.Invoke(m_IsOn);
+            }
         }
     }
 }

@@ -18,30 +18,17 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> s_CopiedFields = new Dictionary<Type, FieldInfo[]>();
 
         /// <summary>
-        /// The clone is a root (or under parent, keeping its local values), active like the
-        /// original, and gets Awake / OnEnable if active in the hierarchy after every field is set.
+        /// The clone is a root (at position, if given), active like the original, and gets Awake /
+        /// OnEnable if active in the hierarchy after every field is set.
         /// </summary>
-        internal static Object Clone(Object original, Transform parent, bool setPosition, Vector3 position)
+        internal static Object Clone(Object original, Vector3? position)
         {
             if (Object.IsNullOrDestroyed(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject;
             Component sourceComponent = original as Component;
-            if (sourceComponent != null)
-            {
-                source = sourceComponent.m_GameObject;
-            }
-            if (source == null)
-            {
-                Object copy = (Object)s_MemberwiseClone.Invoke(original, null);
-                copy.m_InstanceId = Object.NextInstanceId();
-                copy.m_Destroyed = false;
-                copy.m_DestroyPending = false;
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = sourceComponent != null ? sourceComponent.m_GameObject : (GameObject)original;
 
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
@@ -54,13 +41,9 @@ namespace UnityEngine
                 CopyState(pair.Key, pair.Value, map);
             }
 
-            if (!Object.IsNullOrDestroyed(parent))
+            if (position.HasValue)
             {
-                root.m_Transform.SetParentRaw(parent);
-            }
-            if (setPosition)
-            {
-                root.m_Transform.position = position;
+                root.m_Transform.localPosition = position.Value;
             }
             root.m_ActiveSelf = source.m_ActiveSelf;
             if (root.activeInHierarchy)
@@ -132,8 +115,8 @@ namespace UnityEngine
             }
         }
 
-        // Game types: public fields and [SerializeField] ones; the stand-ins' own types: all their
-        // fields. The engine base classes' book-keeping is never copied; [NonSerialized] never.
+        // Game types: public fields; the stand-ins' own types: all their fields. The engine base
+        // classes' book-keeping is never copied; [NonSerialized] never.
         private static FieldInfo[] CopiedFields(Type type)
         {
             FieldInfo[] fields;
@@ -151,7 +134,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (stub || field.IsPublic || field.IsDefined(typeof(SerializeField), false))
+                    if (stub || field.IsPublic)
                     {
                         list.Add(field);
                     }

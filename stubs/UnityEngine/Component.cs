@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (Unity is not here; plain C#, no
 // rendering). Messages (Awake, OnEnable, Start, Update, ...) are found by name and sent by the
-// stand-in Engine; coroutines and Invoke/InvokeRepeating run in its frame loop (Engine.Step).
+// stand-in Engine; coroutines and InvokeRepeating run in its frame loop (Engine.Step).
 using System;
 using System.Collections;
 
@@ -24,17 +24,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -93,20 +83,9 @@ namespace UnityEngine
             Coroutines.Stop(routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);
-        }
-
-        /// <summary>Calls the method (by name, no parameters) once after time seconds of game time.</summary>
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(this, methodName, time, -1f);
         }
 
         /// <summary>Calls the method after time seconds, then every repeatRate seconds of game time.</summary>
@@ -119,24 +98,9 @@ namespace UnityEngine
             Invokes.Add(this, methodName, time, repeatRate == 0f ? -1f : repeatRate);
         }
 
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
 
         /// <summary>Writes to standard error, like Debug.Log.</summary>

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine's coroutines and Invoke scheduling: YieldInstruction, Coroutine,
-// WaitForSeconds (game time), WaitForEndOfFrame, nested IEnumerator / Coroutine yields, and
-// MonoBehaviour.Invoke / InvokeRepeating (Unity is not here; plain C#, driven by Engine.Step).
+// Stand-in for UnityEngine's coroutines and Invoke scheduling: Coroutine, WaitForSeconds (game
+// time), WaitForEndOfFrame, nested IEnumerator / Coroutine yields, and MonoBehaviour.InvokeRepeating
+// (Unity is not here; plain C#, driven by Engine.Step).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,12 +8,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>A running routine, as returned by StartCoroutine (it can be yielded to wait for its end).</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal enum Wait
         {
@@ -42,7 +38,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -54,7 +50,7 @@ namespace UnityEngine
     }
 
     /// <summary>Resumes at the end of the frame, after OnGUI.</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
@@ -215,17 +211,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Running.ToArray())
-            {
-                if (!co.m_Done && ReferenceEquals(co.m_Owner, owner) && ReferenceEquals(co.m_Routine, routine))
-                {
-                    Stop(co);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in s_Running)
@@ -338,18 +323,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (Entry e in s_Entries)
-            {
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (methodName == null || e.MethodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         // Each due entry is called once per frame; a repeating one is then due rate seconds later.
         internal static void RunDue()
         {
@@ -379,7 +352,7 @@ namespace UnityEngine
                     Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.MethodName + " couldn't be called.");
                     continue;
                 }
-                Messages.Call(e.Owner, method, null);
+                Messages.Call(e.Owner, method);
             }
             Compact();
         }

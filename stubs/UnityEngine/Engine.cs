@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         private static readonly List<Behaviour> s_PendingStart = new List<Behaviour>();
         private static readonly List<Object> s_PendingDestroy = new List<Object>();
-        private static readonly List<KeyValuePair<Object, double>> s_TimedDestroy = new List<KeyValuePair<Object, double>>();
         private static bool s_InStep;
         private static bool s_NeedsCompact;
 
@@ -23,10 +22,9 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: advance Time, Start (once) for enabled components on active objects, Update,
-        /// coroutines (null, WaitForSeconds by game time), due Invoke / InvokeRepeating calls,
-        /// LateUpdate, OnGUI, WaitForEndOfFrame coroutines, end-of-frame Destroys, then clear
-        /// one-frame input. An exception in one component is logged (Debug.LogException) and the
-        /// frame goes on.
+        /// coroutines (null, WaitForSeconds by game time), due InvokeRepeating calls,
+        /// LateUpdate, OnGUI, WaitForEndOfFrame coroutines, then end-of-frame Destroys. An exception
+        /// in one component is logged (Debug.LogException) and the frame goes on.
         /// </summary>
         public static void Step(float deltaTime)
         {
@@ -50,7 +48,6 @@ namespace UnityEngine
                 Broadcast(Msg.OnGUI);
                 Coroutines.ResumeEndOfFrame();
                 ProcessDestroys();
-                Input.EndFrame();
             }
             finally
             {
@@ -76,7 +73,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts afresh: destroys every object now (OnDisable / OnDestroy), Time back to 0, no
-        /// pending coroutines, invokes or destroys, input cleared.
+        /// pending coroutines, invokes or destroys.
         /// </summary>
         public static void Reset()
         {
@@ -108,29 +105,22 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_PendingStart.Clear();
             s_PendingDestroy.Clear();
-            s_TimedDestroy.Clear();
             Coroutines.Clear();
             Invokes.Clear();
             Time.Reset();
-            Input.Reset();
-        }
-
-        /// <summary>OnApplicationPause(paused) on every enabled component of an active object.</summary>
-        public static void SendApplicationPause(bool paused)
-        {
-            SendToLive(Msg.OnApplicationPause, paused ? Messages.TrueArg : Messages.FalseArg);
-        }
-
-        /// <summary>OnApplicationFocus(focused) on every enabled component of an active object.</summary>
-        public static void SendApplicationFocus(bool focused)
-        {
-            SendToLive(Msg.OnApplicationFocus, focused ? Messages.TrueArg : Messages.FalseArg);
         }
 
         /// <summary>OnApplicationQuit() on every enabled component of an active object; then PlayerPrefs are saved if changed (as Unity does on quit).</summary>
         public static void SendApplicationQuit()
         {
-            SendToLive(Msg.OnApplicationQuit, null);
+            Behaviour[] all = s_Behaviours.ToArray();
+            foreach (Behaviour b in all)
+            {
+                if (b.m_IsLive && !b.m_Destroyed)
+                {
+                    Messages.Send(b, Msg.OnApplicationQuit);
+                }
+            }
             PlayerPrefs.SaveIfChanged();
         }
 
@@ -158,7 +148,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object result = Messages.Call(b, start, null);
+                    object result = Messages.Call(b, start);
                     System.Collections.IEnumerator routine = result as System.Collections.IEnumerator;
                     MonoBehaviour mb = b as MonoBehaviour;
                     if (routine != null && mb != null)
@@ -179,23 +169,7 @@ namespace UnityEngine
                     MethodInfo method = Messages.Get(b.GetType(), message);
                     if (method != null)
                     {
-                        Messages.Call(b, method, null);
-                    }
-                }
-            }
-        }
-
-        private static void SendToLive(Msg message, object[] args)
-        {
-            Behaviour[] all = s_Behaviours.ToArray();
-            foreach (Behaviour b in all)
-            {
-                if (b.m_IsLive && !b.m_Destroyed)
-                {
-                    MethodInfo method = Messages.Get(b.GetType(), message);
-                    if (method != null)
-                    {
-                        Messages.Call(b, method, args);
+                        Messages.Call(b, method);
                     }
                 }
             }
@@ -203,23 +177,6 @@ namespace UnityEngine
 
         private static void ProcessDestroys()
         {
-            if (s_TimedDestroy.Count > 0)
-            {
-                double now = Time.s_Time;
-                KeyValuePair<Object, double>[] timed = s_TimedDestroy.ToArray();
-                s_TimedDestroy.Clear();
-                foreach (KeyValuePair<Object, double> entry in timed)
-                {
-                    if (now + 1E-06 >= entry.Value)
-                    {
-                        ScheduleDestroy(entry.Key, 0f);
-                    }
-                    else
-                    {
-                        s_TimedDestroy.Add(entry);
-                    }
-                }
-            }
             // OnDisable / OnDestroy may destroy more objects: they go in the same frame.
             for (int pass = 0; pass < 100 && s_PendingDestroy.Count > 0; pass++)
             {
@@ -250,60 +207,6 @@ namespace UnityEngine
             {
                 s_Behaviours.Add(b);
             }
-        }
-
-        internal static int RootIndex(Transform t)
-        {
-            int index = 0;
-            foreach (GameObject go in s_Objects)
-            {
-                if (go.m_Destroyed || go.m_Transform.m_Parent != null)
-                {
-                    continue;
-                }
-                if (ReferenceEquals(go.m_Transform, t))
-                {
-                    return index;
-                }
-                index++;
-            }
-            return -1;
-        }
-
-        internal static List<Object> FindObjects(Type type, bool includeInactive, bool firstOnly)
-        {
-            List<Object> result = new List<Object>();
-            bool gameObjects = type == typeof(GameObject);
-            foreach (GameObject go in s_Objects)
-            {
-                if (go.m_Destroyed || (!includeInactive && !go.activeInHierarchy))
-                {
-                    continue;
-                }
-                if (gameObjects)
-                {
-                    result.Add(go);
-                }
-                else
-                {
-                    foreach (Component c in go.m_Components)
-                    {
-                        if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                        {
-                            result.Add(c);
-                            if (firstOnly)
-                            {
-                                return result;
-                            }
-                        }
-                    }
-                }
-                if (firstOnly && result.Count > 0)
-                {
-                    return result;
-                }
-            }
-            return result;
         }
 
         // This object and its descendants whose own active flag is set, parents first.
@@ -392,7 +295,7 @@ namespace UnityEngine
             if (!c.m_Awoken)
             {
                 c.m_Awoken = true;
-                Messages.Send(c, Msg.Awake, null);
+                Messages.Send(c, Msg.Awake);
                 if (c.m_Destroyed || !go.activeInHierarchy)
                 {
                     return;
@@ -404,7 +307,7 @@ namespace UnityEngine
                 return;
             }
             b.m_IsLive = true;
-            Messages.Send(b, Msg.OnEnable, null);
+            Messages.Send(b, Msg.OnEnable);
             if (b.m_IsLive && !b.m_Started && !b.m_PendingStart)
             {
                 b.m_PendingStart = true;
@@ -415,7 +318,7 @@ namespace UnityEngine
         internal static void DisableBehaviour(Behaviour b)
         {
             b.m_IsLive = false;
-            Messages.Send(b, Msg.OnDisable, null);
+            Messages.Send(b, Msg.OnDisable);
         }
 
         internal static void SendDimensionsChange(GameObject go)
@@ -429,7 +332,7 @@ namespace UnityEngine
                 Behaviour b = c as Behaviour;
                 if (b != null && b.m_IsLive && !b.m_Destroyed)
                 {
-                    Messages.Send(b, Msg.OnRectTransformDimensionsChange, null);
+                    Messages.Send(b, Msg.OnRectTransformDimensionsChange);
                 }
             }
         }
@@ -438,15 +341,10 @@ namespace UnityEngine
 
         #region Destroy (internal)
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (Object.IsNullOrDestroyed(obj))
             {
-                return;
-            }
-            if (t > 0f)
-            {
-                s_TimedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
                 return;
             }
             if (obj is Transform)
@@ -519,7 +417,7 @@ namespace UnityEngine
                 {
                     if (c.m_Awoken && !c.m_Destroyed)
                     {
-                        Messages.Send(c, Msg.OnDestroy, null);
+                        Messages.Send(c, Msg.OnDestroy);
                     }
                 }
             }
@@ -550,7 +448,7 @@ namespace UnityEngine
             }
             if (c.m_Awoken)
             {
-                Messages.Send(c, Msg.OnDestroy, null);
+                Messages.Send(c, Msg.OnDestroy);
             }
             c.m_Destroyed = true;
             if (c.m_GameObject != null)
@@ -592,8 +490,6 @@ namespace UnityEngine
         OnGUI,
         OnDisable,
         OnDestroy,
-        OnApplicationFocus,
-        OnApplicationPause,
         OnApplicationQuit,
         OnRectTransformDimensionsChange
     }
@@ -601,13 +497,9 @@ namespace UnityEngine
     // Unity's messages: found by name, any visibility, on the most derived type that declares them.
     internal static class Messages
     {
-        internal static readonly object[] TrueArg = { true };
-        internal static readonly object[] FalseArg = { false };
-
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly string[] s_Names = Enum.GetNames(typeof(Msg));
         private static readonly Dictionary<Type, MethodInfo[]> s_ByType = new Dictionary<Type, MethodInfo[]>();
-        private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_ByName = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Parameterless = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         internal static MethodInfo Get(Type type, Msg message)
@@ -618,20 +510,18 @@ namespace UnityEngine
                 methods = new MethodInfo[s_Names.Length];
                 for (int i = 0; i < s_Names.Length; i++)
                 {
-                    Msg m = (Msg)i;
-                    Type[] parameters = m == Msg.OnApplicationFocus || m == Msg.OnApplicationPause ? new[] { typeof(bool) } : Type.EmptyTypes;
-                    methods[i] = Find(type, s_Names[i], parameters);
+                    methods[i] = Find(type, s_Names[i]);
                 }
                 s_ByType[type] = methods;
             }
             return methods[(int)message];
         }
 
-        private static MethodInfo Find(Type type, string name, Type[] parameters)
+        private static MethodInfo Find(Type type, string name)
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
-                MethodInfo method = t.GetMethod(name, Declared, null, parameters, null);
+                MethodInfo method = t.GetMethod(name, Declared, null, Type.EmptyTypes, null);
                 if (method != null && !method.IsAbstract && !method.ContainsGenericParameters)
                 {
                     return method;
@@ -640,58 +530,39 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The most derived method of that name with any parameters (SendMessage).</summary>
-        internal static MethodInfo FindByName(Type type, string name)
-        {
-            return Lookup(s_ByName, type, name, false);
-        }
-
         /// <summary>The most derived method of that name without parameters (Invoke).</summary>
         internal static MethodInfo FindParameterless(Type type, string name)
         {
-            return Lookup(s_Parameterless, type, name, true);
-        }
-
-        private static MethodInfo Lookup(Dictionary<Type, Dictionary<string, MethodInfo>> cache, Type type, string name, bool parameterless)
-        {
             Dictionary<string, MethodInfo> byName;
-            if (!cache.TryGetValue(type, out byName))
+            if (!s_Parameterless.TryGetValue(type, out byName))
             {
                 byName = new Dictionary<string, MethodInfo>(StringComparer.Ordinal);
-                cache[type] = byName;
+                s_Parameterless[type] = byName;
             }
             MethodInfo found;
-            if (byName.TryGetValue(name, out found))
+            if (!byName.TryGetValue(name, out found))
             {
-                return found;
+                found = Find(type, name);
+                byName[name] = found;
             }
-            for (Type t = type; t != null && t != typeof(Object) && found == null; t = t.BaseType)
-            {
-                foreach (MethodInfo method in t.GetMethods(Declared))
-                {
-                    if (method.Name == name && !method.IsAbstract && !method.ContainsGenericParameters && (!parameterless || method.GetParameters().Length == 0))
-                    {
-                        found = method;
-                        break;
-                    }
-                }
-            }
-            byName[name] = found;
             return found;
         }
 
-        internal static object Send(Component c, Msg message, object[] args)
+        internal static void Send(Component c, Msg message)
         {
             MethodInfo method = Get(c.GetType(), message);
-            return method == null ? null : Call(c, method, args);
+            if (method != null)
+            {
+                Call(c, method);
+            }
         }
 
         /// <summary>Calls the method; an exception is logged with Debug.LogException and the caller goes on.</summary>
-        internal static object Call(object target, MethodInfo method, object[] args)
+        internal static object Call(object target, MethodInfo method)
         {
             try
             {
-                return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+                return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
             catch (Exception e)
             {

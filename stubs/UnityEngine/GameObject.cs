@@ -1,36 +1,17 @@
 // Stand-in for UnityEngine.GameObject (Unity is not here; plain C#, no rendering): a named holder
-// of components with a Transform, an active flag and Find by name or path. Activation sends
-// Awake / OnEnable / OnDisable through the stand-in Engine.
+// of components with a Transform and an active flag. Activation sends Awake / OnEnable / OnDisable
+// through the stand-in Engine.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         private string m_GoName;
         internal bool m_ActiveSelf = true;
         internal Transform m_Transform;
         internal readonly List<Component> m_Components = new List<Component>();
-
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        /// <summary>A new active root object with a Transform.</summary>
-        public GameObject(string name)
-        {
-            m_GoName = name;
-            AttachTransform(new Transform());
-            Engine.RegisterObject(this);
-        }
 
         /// <summary>
         /// A new active root object with these components added in order; with typeof(RectTransform)
@@ -85,7 +66,6 @@ namespace UnityEngine
         internal override void SetName(string value) { m_GoName = value; }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -140,12 +120,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Adds a new component (RequireComponent types first). On an object active in the hierarchy it
-        /// gets Awake, then OnEnable if enabled, at once.
+        /// Adds a new component (not a Transform: every object has one). On an object active in the
+        /// hierarchy it gets Awake, then OnEnable if enabled, at once.
         /// </summary>
         public Component AddComponent(Type componentType)
         {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract || typeof(Transform).IsAssignableFrom(componentType))
             {
                 Debug.LogError("AddComponent: " + (componentType == null ? "null" : componentType.FullName) + " is not a component type that can be added.");
                 return null;
@@ -155,26 +135,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent on a destroyed GameObject.");
                 return null;
             }
-            if (typeof(Transform).IsAssignableFrom(componentType))
-            {
-                if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform))
-                {
-                    ReplaceTransform(new RectTransform());
-                }
-                return componentType.IsInstanceOfType(m_Transform) ? m_Transform : null;
-            }
-
-            foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
-            {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
-                }
-            }
-
             Component component = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(component);
             if (activeInHierarchy)
@@ -192,31 +152,6 @@ namespace UnityEngine
             Engine.RegisterComponent(component);
         }
 
-        // The object's Transform becomes a RectTransform (same place in the hierarchy, same values).
-        private void ReplaceTransform(Transform replacement)
-        {
-            Transform old = m_Transform;
-            replacement.m_GameObject = this;
-            replacement.m_Awoken = true;
-            replacement.CopyTransformState(old);
-            replacement.m_Parent = old.m_Parent;
-            if (old.m_Parent != null)
-            {
-                int index = IndexOfRef(old.m_Parent.m_Children, old);
-                old.m_Parent.m_Children[index] = replacement;
-            }
-            foreach (Transform child in old.m_Children)
-            {
-                child.m_Parent = replacement;
-                replacement.m_Children.Add(child);
-            }
-            old.m_Children.Clear();
-            old.m_Parent = null;
-            old.m_Destroyed = true;
-            m_Components[IndexOfRef(m_Components, old)] = replacement;
-            m_Transform = replacement;
-        }
-
         public T GetComponent<T>()
         {
             foreach (Component c in m_Components)
@@ -227,18 +162,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()
@@ -254,73 +177,29 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    result.Add(c);
-                }
-            }
-            return result.ToArray();
-        }
-
         /// <summary>Depth first, this object first; only objects active in the hierarchy.</summary>
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
             List<T> found = new List<T>();
-            CollectInChildren(this, includeInactive, true, found);
+            if (activeInHierarchy)
+            {
+                Collect(this, true, found);
+            }
             return found.Count > 0 ? found[0] : default(T);
         }
 
         /// <summary>Depth first, this object first; only objects active in the hierarchy.</summary>
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> found = new List<T>();
-            CollectInChildren(this, includeInactive, false, found);
+            if (activeInHierarchy)
+            {
+                Collect(this, false, found);
+            }
             return found.ToArray();
         }
 
-        /// <summary>This object first, then its parents; only objects active in the hierarchy.</summary>
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                GameObject go = t.m_GameObject;
-                if (go.activeInHierarchy)
-                {
-                    T found = go.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
-        }
-
-        private static bool CollectInChildren<T>(GameObject go, bool includeInactive, bool firstOnly, List<T> found)
-        {
-            if (!includeInactive && !go.activeInHierarchy)
-            {
-                return false;
-            }
-            return Collect(go, includeInactive, firstOnly, found);
-        }
-
-        private static bool Collect<T>(GameObject go, bool includeInactive, bool firstOnly, List<T> found)
+        private static bool Collect<T>(GameObject go, bool firstOnly, List<T> found)
         {
             foreach (Component c in go.m_Components)
             {
@@ -335,163 +214,14 @@ namespace UnityEngine
             }
             foreach (Transform child in go.m_Transform.m_Children)
             {
-                if (includeInactive || child.m_GameObject.m_ActiveSelf)
+                if (child.m_GameObject.m_ActiveSelf && Collect(child.m_GameObject, firstOnly, found))
                 {
-                    if (Collect(child.m_GameObject, includeInactive, firstOnly, found))
-                    {
-                        return true;
-                    }
+                    return true;
                 }
             }
             return false;
         }
 
         #endregion
-
-        #region SendMessage
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            SendMessage(methodName, value, options, true);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options, false);
-        }
-
-        /// <summary>
-        /// Calls the method of that name (any visibility, most derived declaration) on every
-        /// MonoBehaviour of this object. The value is passed only to a method whose single parameter
-        /// accepts it as is (no conversion, as in Unity).
-        /// </summary>
-        private void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
-        {
-            if (!activeInHierarchy)
-            {
-                return;
-            }
-            bool received = false;
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (c.m_Destroyed || !(c is MonoBehaviour))
-                {
-                    continue;
-                }
-                MethodInfo method = Messages.FindByName(c.GetType(), methodName);
-                if (method == null)
-                {
-                    continue;
-                }
-                ParameterInfo[] parameters = method.GetParameters();
-                object[] args;
-                if (parameters.Length == 0)
-                {
-                    args = null;
-                }
-                else if (parameters.Length == 1 && hasValue && (value == null ? !parameters[0].ParameterType.IsValueType : parameters[0].ParameterType.IsInstanceOfType(value)))
-                {
-                    args = new[] { value };
-                }
-                else
-                {
-                    Debug.LogError("Failed to call function " + methodName + " of class " + c.GetType().Name + ": the argument does not fit its parameters.");
-                    received = true;
-                    continue;
-                }
-                received = true;
-                Messages.Call(c, method, args);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        #endregion
-
-        /// <summary>
-        /// A name finds the first active object with that name anywhere (creation order). A path with
-        /// '/' ("Canvas/Menu/Button") walks down by child names from a root object (from any object
-        /// if no root matches; a leading '/' means roots only). Only active objects are found.
-        /// </summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null)
-            {
-                return null;
-            }
-            if (name.IndexOf('/') < 0)
-            {
-                foreach (GameObject go in Engine.s_Objects)
-                {
-                    if (!go.m_Destroyed && go.name == name && go.activeInHierarchy)
-                    {
-                        return go;
-                    }
-                }
-                return null;
-            }
-
-            bool rootOnly = name.StartsWith("/", StringComparison.Ordinal);
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in Engine.s_Objects)
-            {
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
-                {
-                    Transform found = WalkPath(go.m_Transform, parts, 0);
-                    if (found != null)
-                    {
-                        return found.m_GameObject;
-                    }
-                }
-            }
-            if (!rootOnly)
-            {
-                foreach (GameObject go in Engine.s_Objects)
-                {
-                    if (!go.m_Destroyed && go.m_Transform.m_Parent != null)
-                    {
-                        Transform found = WalkPath(go.m_Transform, parts, 0);
-                        if (found != null)
-                        {
-                            return found.m_GameObject;
-                        }
-                    }
-                }
-            }
-            return null;
-        }
-
-        private static Transform WalkPath(Transform t, string[] parts, int index)
-        {
-            if (t.m_GameObject.name != parts[index] || !t.m_GameObject.activeInHierarchy)
-            {
-                return null;
-            }
-            if (index == parts.Length - 1)
-            {
-                return t;
-            }
-            foreach (Transform child in t.m_Children)
-            {
-                Transform found = WalkPath(child, parts, index + 1);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
     }
 }

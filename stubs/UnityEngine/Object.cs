@@ -1,29 +1,15 @@
 // Stand-in for UnityEngine.Object, the base of every engine object (Unity is not here; plain C#, no
 // rendering). Keeps Unity's rule that a destroyed object compares equal to null (==, != and the
 // implicit bool), and the static Destroy / Instantiate / FindObjectOfType entry points.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Object
     {
-        private static int s_NextInstanceId;
-
         private string m_Name;
-        internal int m_InstanceId;
         internal bool m_Destroyed;
         internal bool m_DestroyPending;
-
-        public Object()
-        {
-            m_InstanceId = NextInstanceId();
-        }
-
-        internal static int NextInstanceId()
-        {
-            return ++s_NextInstanceId;
-        }
 
         /// <summary>The object's name; for a component this is its GameObject's name.</summary>
         public string name
@@ -34,8 +20,6 @@ namespace UnityEngine
 
         internal virtual string GetName() { return m_Name ?? ""; }
         internal virtual void SetName(string value) { m_Name = value; }
-
-        public int GetInstanceID() { return m_InstanceId; }
 
         // Internal lists use these: List.Remove / IndexOf would take two destroyed objects as equal.
         internal static int IndexOfRef<T>(List<T> list, T item) where T : Object
@@ -91,7 +75,7 @@ namespace UnityEngine
             return this == o;
         }
 
-        public override int GetHashCode() { return m_InstanceId; }
+        public override int GetHashCode() { return base.GetHashCode(); }
 
         public override string ToString()
         {
@@ -103,20 +87,7 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the current frame (OnDisable, then OnDestroy).</summary>
         public static void Destroy(Object obj)
         {
-            Engine.ScheduleDestroy(obj, 0f);
-        }
-
-        /// <summary>Destroys the object at the end of the first frame at least t seconds of game time later.</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.ScheduleDestroy(obj, t);
-        }
-
-        /// <summary>Destroys the object at once.</summary>
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-            Engine.CompactRegistries();
+            Engine.ScheduleDestroy(obj);
         }
 
         /// <summary>There is only one scene, so this has nothing to do.</summary>
@@ -128,34 +99,14 @@ namespace UnityEngine
 
         #region Instantiate
 
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, false, Vector3.zero);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, position);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Clone(original, parent, false, Vector3.zero);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, Vector3.zero);
+            return (T)Cloner.Clone(original, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, true, position);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, Vector3.zero);
+            return (T)Cloner.Clone(original, position);
         }
 
         #endregion
@@ -165,44 +116,21 @@ namespace UnityEngine
         /// <summary>The first live object of the type on an active GameObject (creation order), or null.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)FindObjectOfType(typeof(T), false);
-        }
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T), includeInactive);
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectOfType(type, false);
-        }
-
-        public static Object FindObjectOfType(Type type, bool includeInactive)
-        {
-            List<Object> found = Engine.FindObjects(type, includeInactive, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return FindObjectsOfType<T>(false);
-        }
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            List<Object> found = Engine.FindObjects(typeof(T), includeInactive, false);
-            T[] result = new T[found.Count];
-            for (int i = 0; i < found.Count; i++)
+            foreach (GameObject go in Engine.s_Objects)
             {
-                result[i] = (T)found[i];
+                if (go.m_Destroyed || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Component c in go.m_Components)
+                {
+                    if (!c.m_Destroyed && c is T)
+                    {
+                        return (T)(object)c;
+                    }
+                }
             }
-            return result;
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.FindObjects(type, false, false).ToArray();
+            return null;
         }
 
         #endregion

@@ -1,49 +1,29 @@
 // Stand-in for UnityEngine.Time, Random and Application (Unity is not here; plain C#). Time is game
 // time advanced by Engine.Step; Random is backed by System.Random (InitState gives a fixed sequence).
-using System;
-
 namespace UnityEngine
 {
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         private static float s_DeltaTime;
-        private static float s_UnscaledDeltaTime;
-        private static float s_TimeScale = 1f;
         private static int s_FrameCount;
 
-        /// <summary>Game time in seconds at the start of this frame (sum of the scaled frame times).</summary>
+        /// <summary>Game time in seconds at the start of this frame (sum of the frame times).</summary>
         public static float time { get { return (float)s_Time; } }
-        public static double timeAsDouble { get { return s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
         public static int frameCount { get { return s_FrameCount; } }
 
-        public static float timeScale
-        {
-            get { return s_TimeScale; }
-            set { s_TimeScale = Math.Max(0f, value); }
-        }
-
-        internal static void Advance(float unscaledDelta)
+        internal static void Advance(float delta)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = unscaledDelta;
-            s_DeltaTime = unscaledDelta * s_TimeScale;
-            s_Time += s_DeltaTime;
-            s_UnscaledTime += unscaledDelta;
+            s_DeltaTime = delta;
+            s_Time += delta;
         }
 
         internal static void Reset()
         {
             s_Time = 0;
-            s_UnscaledTime = 0;
             s_DeltaTime = 0f;
-            s_UnscaledDeltaTime = 0f;
-            s_TimeScale = 1f;
             s_FrameCount = 0;
         }
     }
@@ -104,23 +84,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        /// <summary>Raised for every message that Debug writes (condition, stack trace, type).</summary>
-        public static event LogCallback logMessageReceived;
-
         /// <summary>Only stored: the stand-in has no real frame rate (Engine.Step drives frames).</summary>
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool isPlaying { get { return true; } }
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            LogCallback handler = logMessageReceived;
-            if (handler != null)
-            {
-                handler(condition, stackTrace, type);
-            }
-        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Transform and RectTransform (Unity is not here; plain C#, no rendering
 // or layout). The hierarchy (parent, ordered children), local position / scale / euler angles, and
 // TransformPoint from position and scale only: rotation is kept as angles and applied nowhere.
-// RectTransform adds anchoredPosition (the local x/y), sizeDelta and rect (centred on the pivot).
+// RectTransform adds anchoredPosition (the local x/y), sizeDelta and rect (centred).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,36 +25,19 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null)
-                {
-                    t = t.m_Parent;
-                }
-                return t;
-            }
-        }
-
-        public int childCount { get { return m_Children.Count; } }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         /// <summary>
-        /// Moves this transform to the end of the new parent's children (null: a root). With
-        /// worldPositionStays the world position, scale and angles are kept, otherwise the local ones.
-        /// Becoming active or inactive in the hierarchy sends the activation messages.
+        /// Moves this transform to the end of the new parent's children (null: a root), keeping its
+        /// local values (worldPositionStays true is not supported here). Becoming active or inactive
+        /// in the hierarchy sends the activation messages.
         /// </summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
+            if (worldPositionStays)
+            {
+                throw new NotSupportedException("SetParent: the stand-in only keeps the local values (worldPositionStays false).");
+            }
             if (IsNullOrDestroyed(parent))
             {
                 parent = null;
@@ -74,20 +57,7 @@ namespace UnityEngine
 
             GameObject go = m_GameObject;
             bool was = go.activeInHierarchy;
-            Vector3 worldPosition = position;
-            Vector3 worldScale = lossyScale;
-            Vector3 worldAngles = eulerAngles;
-
             SetParentRaw(parent);
-
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
-                m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
-                eulerAngles = worldAngles;
-            }
-
             bool now = go.activeInHierarchy;
             if (!was && now)
             {
@@ -111,15 +81,6 @@ namespace UnityEngine
             {
                 parent.m_Children.Add(this);
             }
-        }
-
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= m_Children.Count)
-            {
-                throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
-            }
-            return m_Children[index];
         }
 
         /// <summary>A direct child by name, or a path of names ("a/b"); inactive children count too.</summary>
@@ -154,11 +115,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? Engine.RootIndex(this) : IndexOfRef(m_Parent.m_Children, this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -168,22 +124,6 @@ namespace UnityEngine
             List<Transform> siblings = m_Parent.m_Children;
             RemoveRef(siblings, this);
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (ReferenceEquals(t, parent))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>The children at the time of the call (so destroying or moving them inside a foreach is safe).</summary>
@@ -202,27 +142,10 @@ namespace UnityEngine
             set { m_LocalPosition = value; }
         }
 
-        public Vector3 position
-        {
-            get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
-        }
-
         public Vector3 localScale
         {
             get { return m_LocalScale; }
             set { m_LocalScale = value; }
-        }
-
-        public Vector3 lossyScale
-        {
-            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalEulerAngles; }
-            set { m_LocalEulerAngles = value; }
         }
 
         /// <summary>World angles: the sum of the local angles up the hierarchy (no rotation math).</summary>
@@ -239,23 +162,6 @@ namespace UnityEngine
             return m_Parent == null ? inParent : m_Parent.TransformPoint(inParent);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformPoint(Vector3 position)
-        {
-            Vector3 inParent = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
-            Vector3 d = inParent - m_LocalPosition;
-            return new Vector3(Divide(d.x, m_LocalScale.x), Divide(d.y, m_LocalScale.y), Divide(d.z, m_LocalScale.z));
-        }
-
-        private static float Divide(float value, float by)
-        {
-            return by == 0f ? value : value / by;
-        }
-
         // Instantiate copies the local values (not the hierarchy).
         internal virtual void CopyTransformState(Transform other)
         {
@@ -270,7 +176,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         private Vector2 m_SizeDelta;
-        private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform()
         {
@@ -298,16 +203,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
-        /// <summary>The size placed around the pivot: Rect(-size * pivot, size).</summary>
+        /// <summary>The size placed around the centre: Rect(-size / 2, size).</summary>
         public Rect rect
         {
-            get { return new Rect(-m_SizeDelta.x * m_Pivot.x, -m_SizeDelta.y * m_Pivot.y, m_SizeDelta.x, m_SizeDelta.y); }
+            get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); }
         }
 
         internal override void CopyTransformState(Transform other)
@@ -317,7 +216,6 @@ namespace UnityEngine
             if (rt != null)
             {
                 m_SizeDelta = rt.m_SizeDelta;
-                m_Pivot = rt.m_Pivot;
             }
         }
     }

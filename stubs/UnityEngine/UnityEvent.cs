@@ -23,27 +23,11 @@ namespace UnityEngine.Events
             }
         }
 
-        // Removes every listener equal to this one (same target and method).
-        protected void RemoveDelegate(Delegate listener)
-        {
-            if (listener != null)
-            {
-                m_Listeners.RemoveAll(d => d.Equals(listener));
-            }
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         // The listeners at the time of the call, so listeners may add or remove listeners while invoked.
         protected Delegate[] GetListeners()
         {
             return m_Listeners.ToArray();
         }
-
-        internal int ListenerCount { get { return m_Listeners.Count; } }
 
         // For Instantiate: this event's listeners, each passed through remap, replace the target's.
         internal void CopyListenersTo(UnityEventBase target, Func<Delegate, Delegate> remap)
@@ -60,7 +44,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
 
         /// <summary>Calls the listeners in the order they were added.</summary>
         public void Invoke()
@@ -76,7 +59,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -91,7 +73,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {

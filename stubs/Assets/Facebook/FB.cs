@@ -1,12 +1,8 @@
 // Stand-in for Facebook.Unity (the Facebook SDK for Unity), not the real service: the game only
-// imports the namespace, so one plain class keeps it present. Never initialized here.
+// imports the namespace, so one empty class keeps it present.
 namespace Facebook.Unity
 {
     public static class FB
     {
-        public static bool IsInitialized
-        {
-            get { return false; }
-        }
     }
 }

@@ -5,23 +5,13 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform
     {
-        private static PlayGamesPlatform instance;
+        private static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
 
         public static bool DebugLogEnabled { get; set; }
 
-        public static PlayGamesPlatform Instance
-        {
-            get
-            {
-                if (instance == null)
-                    instance = new PlayGamesPlatform();
-                return instance;
-            }
-        }
-
         public static PlayGamesPlatform Activate()
         {
-            return Instance;
+            return instance;
         }
     }
 }

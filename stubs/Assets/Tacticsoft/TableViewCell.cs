@@ -6,7 +6,6 @@ namespace Tacticsoft
 {
     public class TableViewCell : MonoBehaviour
     {
-        [SerializeField]
         private string m_ReuseIdentifier;
 
         /// <summary>
