@@ -7,21 +7,10 @@ namespace UnityEngine.UI
 {
     public class GridLayoutGroup : UIBehaviour
     {
-        private RectOffset m_Padding = new RectOffset();
-        private Vector2 m_CellSize = new Vector2(100f, 100f);
         private int m_ConstraintCount = 2;
 
-        public RectOffset padding
-        {
-            get { return m_Padding; }
-            set { m_Padding = value; }
-        }
-
-        public Vector2 cellSize
-        {
-            get { return m_CellSize; }
-            set { m_CellSize = value; }
-        }
+        public RectOffset padding { get; set; } = new RectOffset();
+        public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 
         public int constraintCount
         {

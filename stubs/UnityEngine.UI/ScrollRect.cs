@@ -7,53 +7,18 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        private RectTransform m_Content;
-        private RectTransform m_Viewport;
-        private bool m_Horizontal = true;
-        private bool m_Vertical = true;
-        private Vector2 m_Velocity;
-        private float m_VerticalNormalizedPosition = 1f;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
-        }
-
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
-        public bool vertical
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = value; }
-        }
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
-        }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Vector2 velocity { get; set; }
 
         /// <summary>0 = bottom, 1 = top.</summary>
-        public float verticalNormalizedPosition
-        {
-            get { return m_VerticalNormalizedPosition; }
-            set { m_VerticalNormalizedPosition = value; }
-        }
+        public float verticalNormalizedPosition { get; set; } = 1f;
 
         public virtual void StopMovement()
         {
-            m_Velocity = new Vector2(0f, 0f);
+            velocity = new Vector2(0f, 0f);
         }
     }
 }
