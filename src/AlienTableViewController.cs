@@ -15,7 +15,6 @@ public class AlienTableViewController : TableViewController
 
     // The alien list the table was last built from.
     private List<Alien> loadedAliens;
-    private bool needsReload;
 
     protected override float cellHeight
     {
@@ -51,22 +50,11 @@ public class AlienTableViewController : TableViewController
         }
     }
 
-    void OnEnable()
-    {
-        GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
-    }
-
-    void OnDisable()
-    {
-        GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
-    }
-
     void Update()
     {
         // The reference check also covers a table built before GameManager had loaded the planet.
-        if (tableView != null && (needsReload || CurrentAliens != loadedAliens))
+        if (tableView != null && CurrentAliens != loadedAliens)
         {
-            needsReload = false;
             loadedAliens = CurrentAliens;
             tableView.ReloadData();
         }
@@ -92,11 +80,5 @@ public class AlienTableViewController : TableViewController
         Settings settings = SingletonBehaviour<GameManager>.Instance.TheSettings;
         collectionQuantityText.text = settings.TheCollectionQuantity == Settings.CollectionQuantity.Max
             ? "Max" : "x" + (int)settings.TheCollectionQuantity;
-    }
-
-    private void GameManager_OnPlanetProgressReset()
-    {
-        // Rebuilt on the next frame, once the reset has finished.
-        needsReload = true;
     }
 }

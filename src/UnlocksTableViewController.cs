@@ -21,7 +21,6 @@ public class UnlocksTableViewController : TableViewController
 
     // The grouped list the table was last built from.
     private List<object> loadedRows;
-    private bool needsReload;
 
     protected override float cellHeight
     {
@@ -67,30 +66,14 @@ public class UnlocksTableViewController : TableViewController
         base.Start();
     }
 
-    void OnEnable()
-    {
-        GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
-    }
-
-    void OnDisable()
-    {
-        GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
-    }
-
     void Update()
     {
         // GameManager replaces the grouped lists on load and on every reset (after raising
         // OnPlanetProgressReset), so a new list means a new table.
-        if (tableView != null && (needsReload || GroupedUnlocks != loadedRows))
+        if (tableView != null && GroupedUnlocks != loadedRows)
         {
-            needsReload = false;
             loadedRows = GroupedUnlocks;
             tableView.ReloadData();
         }
-    }
-
-    private void GameManager_OnPlanetProgressReset()
-    {
-        needsReload = true;
     }
 }
