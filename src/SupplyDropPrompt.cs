@@ -84,9 +84,11 @@ public class SupplyDropPrompt : MonoBehaviour
 
     private void AwardWithUpgrade(Upgrade upgrade)
     {
-        descriptionText.text = "You discovered an upgrade for " + GameManager.Instance.CurrentPlanet.GetMonsterWithShortCode(upgrade.TheEffect.TargetShortCode).Name + "! <color=white>" + upgrade.TheEffect.ToString() + "</color>";
+        // An upgrade for all aliens has no one alien: its text names them all, with the generic art.
+        Alien target = GameManager.Instance.CurrentPlanet.GetMonsterWithShortCode(upgrade.TheEffect.TargetShortCode);
+        descriptionText.text = "You discovered an upgrade for " + (target != null ? target.Name : "all aliens") + "! <color=white>" + upgrade.TheEffect.ToString() + "</color>";
         ClientManager.Instance.TheClient.TheUser.PurchaseVirtualGood(upgrade, 1);
-        image.sprite = GameManager.Instance.CurrentPlanet.GetMonsterWithShortCode(upgrade.TheEffect.TargetShortCode).GetTexture();
+        image.sprite = target != null ? target.GetTexture() : ResourcesManager.Instance.GetSpriteWithName("GenericAlien");
     }
 
     public void OnOkButton()

@@ -124,6 +124,18 @@ namespace UnityEngine
             PlayerPrefs.SaveIfChanged();
         }
 
+        /// <summary>OnApplicationPause(paused) on every enabled component of an active object, as when the app goes to the background (true) and comes back (false).</summary>
+        public static void SendApplicationPause(bool paused)
+        {
+            foreach (Behaviour b in s_Behaviours.ToArray())
+            {
+                if (b.m_IsLive && !b.m_Destroyed)
+                {
+                    Messages.Send(b, "OnApplicationPause", paused);
+                }
+            }
+        }
+
         #endregion
 
         #region Phases
@@ -554,6 +566,27 @@ namespace UnityEngine
             if (method != null)
             {
                 Call(c, method);
+            }
+        }
+
+        /// <summary>A message with one bool argument (OnApplicationPause).</summary>
+        internal static void Send(Component c, string name, bool value)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            {
+                MethodInfo method = t.GetMethod(name, Declared, null, new[] { typeof(bool) }, null);
+                if (method != null)
+                {
+                    try
+                    {
+                        method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, new object[] { value }, null);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                    return;
+                }
             }
         }
 
