@@ -118,10 +118,15 @@ public class MenuAnimationManager : SingletonBehaviour<MenuAnimationManager>
         {
             bool wasShown = IsTutorialShown(tutorial);
             bool wasOnHold = TutorialIsOnHold;
+            bool wasEnabled = TutorialIsEnabled;
 
             // A hide request also cancels a pending show.
             tutorialQueue.Remove(tutorial);
             tutorial.Show(false);
+
+            // A delayed tutorial clears the shared flag even when it was never shown; the tutorial
+            // that is shown still holds the screen.
+            TutorialIsEnabled = wasEnabled && !wasShown;
 
             // Only a tutorial that held the slot (shown, or counting down) lets the next one in;
             // callers also hide tutorials that were never shown.

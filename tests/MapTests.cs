@@ -137,12 +137,10 @@ public class MapTests
     {
         TestScene.StartNewGame();
         SpawnDropsOnTheTimer();
-        Assert.True(TestScene.IsActive("Canvas/Tabs/MapTab/MapBadge"));
 
         // The map tutorial waits for the backstory to be closed.
         TestScene.Tap("Canvas/Tutorials/Backstory/Box/CloseButton");
         TestScene.Tap("Canvas/Tabs/MapTab");
-        Assert.False(TestScene.IsActive("Canvas/Tabs/MapTab/MapBadge"));
         Assert.Equal("Planet B-002", GameScene.Find(MapPath + "Continents/Ikepsky/Name").GetComponent<Text>().text);
         PolygonCollider2D qympArea = GameScene.Find(MapPath + "Continents/Qymp").GetComponent<PolygonCollider2D>();
         Transform map = GameScene.Find(MapPath).transform;

@@ -73,7 +73,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts afresh: destroys every object now (OnDisable / OnDestroy), Time back to 0, no
-        /// pending coroutines, invokes or destroys.
+        /// pending coroutines, invokes or destroys, no touches.
         /// </summary>
         public static void Reset()
         {
@@ -108,6 +108,7 @@ namespace UnityEngine
             Coroutines.Clear();
             Invokes.Clear();
             Time.Reset();
+            Input.SetTouches();
         }
 
         /// <summary>OnApplicationQuit() on every enabled component of an active object; then PlayerPrefs are saved if changed (as Unity does on quit).</summary>

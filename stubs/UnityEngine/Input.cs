@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input, Touch and TouchPhase (Unity is not here; plain C#). There is no
-// device: no touches and no mouse clicks.
+// device: no mouse clicks, and only the touches a test sets (SetTouches, not Unity's API).
 using System;
 
 namespace UnityEngine
@@ -18,11 +18,23 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static int touchCount { get { return 0; } }
+        private static Touch[] s_Touches = new Touch[0];
+
+        /// <summary>Stand-in API: the fingers on the screen from now on; none lifts them all.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            s_Touches = touches;
+        }
+
+        public static int touchCount { get { return s_Touches.Length; } }
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= s_Touches.Length)
+            {
+                throw new ArgumentException("Index out of bounds.");
+            }
+            return s_Touches[index];
         }
 
         public static bool GetMouseButtonDown(int button)
