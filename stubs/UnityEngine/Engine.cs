@@ -114,13 +114,9 @@ namespace UnityEngine
         /// <summary>OnApplicationQuit() on every enabled component of an active object; then PlayerPrefs are saved if changed (as Unity does on quit).</summary>
         public static void SendApplicationQuit()
         {
-            Behaviour[] all = s_Behaviours.ToArray();
-            foreach (Behaviour b in all)
+            foreach (Behaviour b in LiveBehaviours())
             {
-                if (b.m_IsLive && !b.m_Destroyed)
-                {
-                    Messages.Send(b, Msg.OnApplicationQuit);
-                }
+                Messages.Send(b, Msg.OnApplicationQuit);
             }
             PlayerPrefs.SaveIfChanged();
         }
@@ -128,11 +124,20 @@ namespace UnityEngine
         /// <summary>OnApplicationPause(paused) on every enabled component of an active object, as when the app goes to the background (true) and comes back (false).</summary>
         public static void SendApplicationPause(bool paused)
         {
+            foreach (Behaviour b in LiveBehaviours())
+            {
+                Messages.Send(b, "OnApplicationPause", paused);
+            }
+        }
+
+        /// <summary>The enabled components of active objects, each checked when reached: a message may destroy the next.</summary>
+        private static IEnumerable<Behaviour> LiveBehaviours()
+        {
             foreach (Behaviour b in s_Behaviours.ToArray())
             {
                 if (b.m_IsLive && !b.m_Destroyed)
                 {
-                    Messages.Send(b, "OnApplicationPause", paused);
+                    yield return b;
                 }
             }
         }
@@ -530,11 +535,11 @@ namespace UnityEngine
             return methods[(int)message];
         }
 
-        private static MethodInfo Find(Type type, string name)
+        private static MethodInfo Find(Type type, string name, params Type[] parameters)
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
-                MethodInfo method = t.GetMethod(name, Declared, null, Type.EmptyTypes, null);
+                MethodInfo method = t.GetMethod(name, Declared, null, parameters, null);
                 if (method != null && !method.IsAbstract && !method.ContainsGenericParameters)
                 {
                     return method;
@@ -573,30 +578,19 @@ namespace UnityEngine
         /// <summary>A message with one bool argument (OnApplicationPause).</summary>
         internal static void Send(Component c, string name, bool value)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            MethodInfo method = Find(c.GetType(), name, typeof(bool));
+            if (method != null)
             {
-                MethodInfo method = t.GetMethod(name, Declared, null, new[] { typeof(bool) }, null);
-                if (method != null)
-                {
-                    try
-                    {
-                        method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, new object[] { value }, null);
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
-                    }
-                    return;
-                }
+                Call(c, method, value);
             }
         }
 
         /// <summary>Calls the method; an exception is logged with Debug.LogException and the caller goes on.</summary>
-        internal static object Call(object target, MethodInfo method)
+        internal static object Call(object target, MethodInfo method, params object[] arguments)
         {
             try
             {
-                return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
+                return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, arguments, null);
             }
             catch (Exception e)
             {
