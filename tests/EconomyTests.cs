@@ -19,23 +19,6 @@ public class EconomyTests
         get { return TestScene.Game.CurrentPlanet.Aliens[0]; }
     }
 
-    private static Currency Currency(string code)
-    {
-        return TestScene.Player.GetCurrencyMatchingShortCode(code);
-    }
-
-    private static void OpenMenu(string tab)
-    {
-        TestScene.Tap("Canvas/Tabs/MenuTab");
-        TestScene.Tap("Canvas/Menu/" + tab);
-    }
-
-    private static void PayOutTimer(Alien alien)
-    {
-        alien.TimerStartedDateTime = DateTime.UtcNow.AddSeconds(-alien.GetActualExplorationDownTime());
-        TestScene.Run(0.3f);
-    }
-
     [Fact]
     public void MilestoneAndAllAliensUnlocksApplyTheirBonusesAndShowTheNotification()
     {
@@ -50,7 +33,7 @@ public class EconomyTests
         Assert.Equal(11 * Qymp.ExplorationValue * 2, Qymp.GetActualExplorationValue());
         Assert.True(TestScene.IsActive("Canvas/UnlockNotification/Panel"));
         Assert.Equal(Qymp.Unlocks[0].TheEffect.ToString(),
-            GameScene.Find("Canvas/UnlockNotification/Panel/Description").GetComponent<Text>().text);
+            TestScene.TextAt("Canvas/UnlockNotification/Panel/Description"));
 
         // With every other alien at 25, the 31st Qymp brings the all-aliens tier at 25 too: its
         // speed x2 halves everyone's downtime, Qymp's own x2 at 25 halves it again.
@@ -76,7 +59,7 @@ public class EconomyTests
         TestScene.StartNewGame();
         Manager overlord = TestScene.Game.CurrentPlanet.Managers[0];
         TestScene.Supplies.Quantity = overlord.CurrencyCost;
-        OpenMenu("OverlordsTab");
+        TestScene.OpenMenu("OverlordsTab");
 
         Assert.True(TestScene.Tap("Canvas/Overlords/List/OverlordRow(Clone)[1]/BuyButton"));
         Assert.True(overlord.IsPurchased);
@@ -84,8 +67,8 @@ public class EconomyTests
 
         double value = Qymp.GetActualExplorationValue();
         double before = TestScene.Supplies.Quantity;
-        PayOutTimer(Qymp);
-        PayOutTimer(Qymp);
+        TestScene.PayOutTimer(Qymp);
+        TestScene.PayOutTimer(Qymp);
         Assert.Equal(before + 2 * value, TestScene.Supplies.Quantity);
         Assert.True(Qymp.IsTimerActive);
     }
@@ -97,7 +80,7 @@ public class EconomyTests
         TestScene.Game.CurrentPlanet.Aliens.ForEach(x => x.IsPurchased = true);
         TestScene.Supplies.Quantity = 5e6;
         double qympCost = Qymp.CurrencyCost;
-        OpenMenu("ShopTab");
+        TestScene.OpenMenu("ShopTab");
 
         TestScene.Tap("Canvas/Shop/Supplies/BuyAllButton");
         Assert.True(TestScene.IsActive("Canvas/Loading"));
@@ -126,12 +109,12 @@ public class EconomyTests
         TestScene.Game.CurrentPlanet.MapAreas[1].SuppliesGathered = 123;
         double expectedRelics = Math.Truncate(TestScene.Game.CurrentPlanet.PrestigeModifier * Math.Sqrt(1e17 / 1e15));
         Assert.Equal(expectedRelics, TestScene.Game.GetPotentialRelics());
-        OpenMenu("ShopTab");
+        TestScene.OpenMenu("ShopTab");
 
         TestScene.Tap("Canvas/Shop/Relics/WarpButton");
         TestScene.Run(0.5f);
 
-        Currency relics = Currency(GameManager.RelicsCurrencyCode);
+        Currency relics = TestScene.Currency(GameManager.RelicsCurrencyCode);
         Assert.Equal(expectedRelics, relics.Quantity);
         Assert.Equal(0, TestScene.Supplies.Quantity);
         Assert.Equal(1, Qymp.Quantity);
@@ -154,10 +137,10 @@ public class EconomyTests
         TestScene.StartNewGame();
         // 2000 relics owed: the safe budget is 200.
         TestScene.Supplies.TotalQuantity = Math.Pow(2000.0 / TestScene.Game.CurrentPlanet.PrestigeModifier, 2) * 1e15 + 1e12;
-        OpenMenu("ShopTab");
+        TestScene.OpenMenu("ShopTab");
         TestScene.Tap("Canvas/Shop/Relics/WarpButton");
         TestScene.Run(0.5f);
-        Currency relics = Currency(GameManager.RelicsCurrencyCode);
+        Currency relics = TestScene.Currency(GameManager.RelicsCurrencyCode);
         Assert.Equal(2000, relics.Quantity);
 
         TestScene.Tap("Canvas/Shop/Relics/BuyAllButton");
@@ -174,10 +157,10 @@ public class EconomyTests
     public void UnobtainiumItemsAreBoughtThroughTheWarningMessage()
     {
         TestScene.StartNewGame();
-        Currency unobtainium = Currency(GameManager.UnobtaniumCurrencyCode);
+        Currency unobtainium = TestScene.Currency(GameManager.UnobtaniumCurrencyCode);
         unobtainium.Quantity = 1000;
         TestScene.Supplies.Quantity = 300;
-        OpenMenu("OverlordsTab");
+        TestScene.OpenMenu("OverlordsTab");
         TestScene.Tap("Canvas/Overlords/List/OverlordRow(Clone)[1]/BuyButton");
         TestScene.Tap("Canvas/Menu/OverlordsTab");
         TestScene.Tap("Canvas/Menu/ShopTab");
@@ -186,7 +169,7 @@ public class EconomyTests
         // Time warp: a day of overlord income at once.
         double perDay = TestScene.Game.GetSuppliesEarnedOverTime(TimeSpan.FromDays(1));
         TestScene.Tap(rows + "[1]/BuyButton");
-        Assert.Equal("Are you sure you want to spend 20 Unobtanium?", GameScene.Find("Canvas/UnobtaniumWarning/Message").GetComponent<Text>().text);
+        Assert.Equal("Are you sure you want to spend 20 Unobtanium?", TestScene.TextAt("Canvas/UnobtaniumWarning/Message"));
         TestScene.Tap("Canvas/UnobtaniumWarning/OkButton");
         Assert.False(TestScene.IsActive("Canvas/UnobtaniumWarning"));
         Assert.Equal(980, unobtainium.Quantity);
@@ -200,7 +183,7 @@ public class EconomyTests
         TestScene.Supplies.TotalQuantity = 1e15;
         TestScene.Tap(rows + "[5]/BuyButton");
         TestScene.Tap("Canvas/UnobtaniumWarning/OkButton");
-        Assert.Equal(TestScene.Game.CurrentPlanet.PrestigeModifier, Currency(GameManager.RelicsCurrencyCode).Quantity);
+        Assert.Equal(TestScene.Game.CurrentPlanet.PrestigeModifier, TestScene.Currency(GameManager.RelicsCurrencyCode).Quantity);
         Upgrade allSpeed = TestScene.Game.UnobtainiumShopUpgrades.Last();
         TestScene.Tap(rows + "[7]/BuyButton");
         TestScene.Tap("Canvas/UnobtaniumWarning/OkButton");
@@ -223,13 +206,13 @@ public class EconomyTests
         TestScene.StartNewGame();
         TestScene.Tap(FirstCell + "ExploreButton");
         TestScene.Supplies.TotalQuantity = 1e17;
-        Currency(GameManager.RelicsCurrencyCode).Quantity = 10;
+        TestScene.Currency(GameManager.RelicsCurrencyCode).Quantity = 10;
 
         TestScene.Supplies.Quantity = GameManager.MaxSuppliesAmount;
         Assert.Equal(GameManager.VictoryType.MaxSupplies, TestScene.Game.Victory);
         Assert.True(TestScene.IsActive("Canvas/Victory"));
         Assert.False(TestScene.IsActive("Canvas/Aliens"));
-        PayOutTimer(Qymp);
+        TestScene.PayOutTimer(Qymp);
         Assert.Equal(GameManager.MaxSuppliesAmount, TestScene.Supplies.Quantity);
 
         TestScene.Tap("Canvas/Victory/RestartButton");
@@ -239,7 +222,7 @@ public class EconomyTests
         Assert.True(TestScene.IsActive("Canvas/Aliens"));
         Assert.Equal(0, TestScene.Supplies.Quantity);
         Assert.Equal(0, TestScene.Supplies.TotalQuantity);
-        Assert.Equal(0, Currency(GameManager.RelicsCurrencyCode).Quantity);
+        Assert.Equal(0, TestScene.Currency(GameManager.RelicsCurrencyCode).Quantity);
         Assert.Equal(1, TestScene.Game.TheStatistics.NumberOfWins);
         Assert.True(TestScene.Tap(FirstCell + "ExploreButton"));
     }
@@ -265,20 +248,20 @@ public class EconomyTests
         Assert.Equal(2, Qymp.QuantityPurchased);
         Assert.Equal(supplies, TestScene.Supplies.Quantity);
         Assert.Equal(5, Qymp.CurrencyCost);
-        Assert.Equal("x2", GameScene.Find(FirstCell + "Quantity").GetComponent<Text>().text);
+        Assert.Equal("x2", TestScene.TextAt(FirstCell + "Quantity"));
     }
 
     [Fact]
     public void ARowsBuyButtonFollowsTheBalanceOfItsOwnCurrency()
     {
         TestScene.StartNewGame();
-        OpenMenu("ShopTab");
+        TestScene.OpenMenu("ShopTab");
         Button timeWarp = GameScene.Find("Canvas/Shop/Unobtainium/List/UnobtainiumRow(Clone)[1]/BuyButton").GetComponent<Button>();
         Assert.False(timeWarp.interactable);
 
-        Currency(GameManager.UnobtaniumCurrencyCode).Quantity = 20;
+        TestScene.Currency(GameManager.UnobtaniumCurrencyCode).Quantity = 20;
         Assert.True(timeWarp.interactable);
-        Currency(GameManager.UnobtaniumCurrencyCode).Quantity = 19;
+        TestScene.Currency(GameManager.UnobtaniumCurrencyCode).Quantity = 19;
         Assert.False(timeWarp.interactable);
     }
 }

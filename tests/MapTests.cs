@@ -4,7 +4,6 @@ using System.Linq;
 using AssemblyCSharp;
 using BackendClient;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -26,22 +25,11 @@ public class MapTests
         get { return TestScene.Game.TheStatistics; }
     }
 
-    private static Currency Currency(string code)
-    {
-        return TestScene.Player.GetCurrencyMatchingShortCode(code);
-    }
-
-    private static void SpawnDropsOnTheTimer()
-    {
-        Statistics.LastSupplyDropTime = DateTime.UtcNow.AddHours(-Planet.CurrentSupplyDropIntervalHours - 1);
-        TestScene.Run(IncentivizationManager.TimerUpdateInterval + 0.1f);
-    }
-
     /// <summary>Taps the first drop on the map; returns the prompt's text, then closes the prompt.</summary>
     private static string OpenDrop()
     {
         Assert.True(TestScene.Tap(FirstDrop));
-        string text = GameScene.Find("Canvas/SupplyDropPrompt/Description").GetComponent<Text>().text;
+        string text = TestScene.TextAt("Canvas/SupplyDropPrompt/Description");
         TestScene.Tap("Canvas/SupplyDropPrompt/OkButton");
         return text;
     }
@@ -54,14 +42,14 @@ public class MapTests
         Assert.Empty(Planet.SupplyDrops);
 
         // Only the first area is open: 3 or 4 drops, all in it.
-        SpawnDropsOnTheTimer();
+        TestScene.SpawnDropsOnTheTimer();
         Assert.InRange(Planet.SupplyDrops.Count, Planet.MinSupplyDropsPerSpawn, Planet.MaxSupplyDropsPerSpawn - 1);
         Assert.All(Planet.SupplyDrops, x => Assert.Equal(Planet.MapAreas[0], x.SpawnArea));
         TestScene.Tap("Canvas/Tabs/MapTab");
         int shown = Planet.SupplyDrops.Count;
 
         Assert.Equal("You found 5 x Unobtanium!", OpenDrop());
-        Assert.Equal(Planet.FirstTimeSupplyDropUnobtaniumCurrency, Currency(GameManager.UnobtaniumCurrencyCode).Quantity);
+        Assert.Equal(Planet.FirstTimeSupplyDropUnobtaniumCurrency, TestScene.Currency(GameManager.UnobtaniumCurrencyCode).Quantity);
         Assert.Equal(shown - 1, Planet.SupplyDrops.Count);
 
         // The cheaper upgrades bought, the one a drop hands out is for all aliens.
@@ -77,10 +65,10 @@ public class MapTests
         {
             if (Planet.SupplyDrops.Count == 0)
             {
-                SpawnDropsOnTheTimer();
+                TestScene.SpawnDropsOnTheTimer();
             }
             double supplies = TestScene.Supplies.Quantity;
-            double ore = Currency(GameManager.UnprocessedOreCurrencyCode).Quantity;
+            double ore = TestScene.Currency(GameManager.UnprocessedOreCurrencyCode).Quantity;
             int qymps = Planet.Aliens[0].Quantity;
             int upgrades = TestScene.Game.AvailableSupplyShopUpgrades.Count;
             bool firstOre = Statistics.ShouldShowOreTutorial;
@@ -99,7 +87,7 @@ public class MapTests
             }
             else if (text.EndsWith("Unprocessed Ore!"))
             {
-                Assert.True(Currency(GameManager.UnprocessedOreCurrencyCode).Quantity > ore);
+                Assert.True(TestScene.Currency(GameManager.UnprocessedOreCurrencyCode).Quantity > ore);
                 Assert.Equal(firstOre, TestScene.IsActive("Canvas/OrePrompt"));
                 TestScene.Tap("Canvas/OrePrompt/CloseButton");
                 kinds.Add("ore");
@@ -117,8 +105,8 @@ public class MapTests
     public void ProcessingOreTurnsItIntoUnobtaniumAndWithoutOreChangesNothing()
     {
         TestScene.StartNewGame();
-        Currency ore = Currency(GameManager.UnprocessedOreCurrencyCode);
-        Currency unobtanium = Currency(GameManager.UnobtaniumCurrencyCode);
+        Currency ore = TestScene.Currency(GameManager.UnprocessedOreCurrencyCode);
+        Currency unobtanium = TestScene.Currency(GameManager.UnobtaniumCurrencyCode);
         ore.Quantity = 3;
         TestScene.Tap("Canvas/Tabs/MenuTab");
         TestScene.Tap("Canvas/Menu/ShopTab");
@@ -136,12 +124,12 @@ public class MapTests
     public void TheMapBindsItsAreasKeepsDropsInsideThemAndCentresOnATappedContinent()
     {
         TestScene.StartNewGame();
-        SpawnDropsOnTheTimer();
+        TestScene.SpawnDropsOnTheTimer();
 
         // The map tutorial waits for the backstory to be closed.
         TestScene.Tap("Canvas/Tutorials/Backstory/Box/CloseButton");
         TestScene.Tap("Canvas/Tabs/MapTab");
-        Assert.Equal("Planet B-002", GameScene.Find(MapPath + "Continents/Ikepsky/Name").GetComponent<Text>().text);
+        Assert.Equal("Planet B-002", TestScene.TextAt(MapPath + "Continents/Ikepsky/Name"));
         PolygonCollider2D qympArea = GameScene.Find(MapPath + "Continents/Qymp").GetComponent<PolygonCollider2D>();
         Transform map = GameScene.Find(MapPath).transform;
         Assert.All(Planet.SupplyDrops, x => Assert.True(qympArea.OverlapPoint(map.TransformPoint(new Vector3(x.MapCoordinateX, x.MapCoordinateY, 0)))));
@@ -196,8 +184,7 @@ public class MapTests
 
         double value = ikepsky.GetActualExplorationValue();
         TestScene.Tap("Canvas/Aliens/Table/AlienCell 2/ExploreButton");
-        ikepsky.TimerStartedDateTime = DateTime.UtcNow.AddSeconds(-ikepsky.GetActualExplorationDownTime());
-        TestScene.Run(0.3f);
+        TestScene.PayOutTimer(ikepsky);
         Assert.Equal(value / 2, area.SuppliesGathered);
         Assert.Equal(value / 2, TestScene.Supplies.Quantity);
         Assert.False(area.IsUnlocked);

@@ -15,20 +15,9 @@ public class ScreenTests
     private const string Overlords = "Canvas/Overlords/List/OverlordRow(Clone)";
     private const string Stats = "Canvas/Statistics/List/StatisticRow(Clone)";
 
-    private static string TextAt(string path)
-    {
-        return GameScene.Find(path).GetComponent<Text>().text;
-    }
-
     private static T At<T>(string path)
     {
         return GameScene.Find(path).GetComponent<T>();
-    }
-
-    private static void OpenMenu(string tab)
-    {
-        TestScene.Tap("Canvas/Tabs/MenuTab");
-        TestScene.Tap("Canvas/Menu/" + tab);
     }
 
     private static void Warp()
@@ -55,9 +44,9 @@ public class ScreenTests
     public void ListsAndTablesFollowTheBalancesTheCatalogAndTheWarp()
     {
         TestScene.StartNewGame();
-        OpenMenu("StatisticsTab");
+        TestScene.OpenMenu("StatisticsTab");
         TestScene.Supplies.Quantity = 2500;
-        Assert.Equal("2,500", TextAt(Stats + "[1]/Value"));
+        Assert.Equal("2,500", TestScene.TextAt(Stats + "[1]/Value"));
         Assert.False(TestScene.IsActive(Stats + "[8]"));
 
         // The store: the catalog's packs without the special offer.
@@ -86,9 +75,9 @@ public class ScreenTests
         TestScene.Tap("Canvas/Menu/OverlordsTab");
 
         // A cell per alien; ColumnsPerRow unlocks to a row.
-        Assert.Equal("Iepex", TextAt("Canvas/Aliens/Table/AlienCell 5/Name"));
+        Assert.Equal("Iepex", TestScene.TextAt("Canvas/Aliens/Table/AlienCell 5/Name"));
         TestScene.Tap("Canvas/Menu/UnlocksTab");
-        Assert.Equal("x300", TextAt("Canvas/Unlocks/Ster/Table/UnlockCell 2/Column2/Needed"));
+        Assert.Equal("x300", TestScene.TextAt("Canvas/Unlocks/Ster/Table/UnlockCell 2/Column2/Needed"));
         Assert.False(TestScene.IsActive("Canvas/Unlocks/Ster/Table/UnlockCell 3"));
     }
 
@@ -139,7 +128,7 @@ public class ScreenTests
         Assert.Equal(1, scroll.verticalNormalizedPosition);
 
         // Hiring the overlord closes it and its box on the tab; the next one waits its delay.
-        OpenMenu("OverlordsTab");
+        TestScene.OpenMenu("OverlordsTab");
         Assert.True(TestScene.IsActive("Canvas/Menu/OverlordsTab/TutorialBox"));
         TestScene.Tap(Overlords + "[1]/BuyButton");
         Assert.False(TestScene.IsActive("Canvas/Menu/OverlordsTab/TutorialBox") || shown("OverlordHiring"));
@@ -185,7 +174,7 @@ public class ScreenTests
         TestScene.Supplies.Quantity = 300;
         TestScene.Run(0.1f);
         Assert.True(badges.MenuButtonIndicator.activeSelf && badges.OverlordsButtonIndicator.activeSelf);
-        OpenMenu("OverlordsTab");
+        TestScene.OpenMenu("OverlordsTab");
         Assert.False(badges.OverlordsButtonIndicator.activeSelf || badges.MenuButtonIndicator.activeSelf);
         TestScene.Tap("Canvas/Menu/OverlordsTab");
 
@@ -198,8 +187,7 @@ public class ScreenTests
         Assert.False(badges.UpgradesButtonIndicator.activeSelf || badges.RelicsButtonIndicator.activeSelf);
 
         // Supply drops light the map badge; a visit clears it.
-        TestScene.Game.TheStatistics.LastSupplyDropTime = DateTime.UtcNow.AddHours(-7);
-        TestScene.Run(1.1f);
+        TestScene.SpawnDropsOnTheTimer();
         Assert.True(TestScene.IsActive("Canvas/Tabs/MapTab/MapBadge"));
         TestScene.Tap("Canvas/Tabs/MapTab");
         TestScene.Tap("Canvas/Tabs/MapTab");
@@ -231,7 +219,7 @@ public class ScreenTests
         // The banner keeps its sprite's 4:1 shape; the store grid fits two cells across.
         At<RectTransform>("Canvas/Background/Banner").sizeDelta = new Vector2(800, 270);
         Assert.Equal(200, At<LayoutElement>("Canvas/Background/Banner").preferredHeight);
-        OpenMenu("StoreTab");
+        TestScene.OpenMenu("StoreTab");
         At<RectTransform>("Canvas/Store/List").sizeDelta = new Vector2(1200, 800);
         Assert.Equal(600, At<GridLayoutGroup>("Canvas/Store/List").cellSize.x);
 
@@ -263,15 +251,15 @@ public class ScreenTests
     public void NumbersOnScreenTheLoadingScreenAndTheDebugCheats()
     {
         TestScene.StartNewGame();
-        Assert.Equal("120,000", TextAt("Canvas/Aliens/Table/AlienCell 5/Cost"));
+        Assert.Equal("120,000", TestScene.TextAt("Canvas/Aliens/Table/AlienCell 5/Cost"));
         TestScene.Tap("Canvas/Tabs/DebugTab");
         foreach (string cheat in "GiveALot GiveALot GiveALotOfRelics GiveUnprocessedOre GiveRareMetals".Split(' '))
         {
             TestScene.Tap("Canvas/Debug/" + cheat);
         }
         Assert.Equal(new double[] { 1e6, 1000, 10000, 11 }, TestScene.Player.Currencies.Select(x => x.Quantity));
-        OpenMenu("StatisticsTab");
-        Assert.Equal("1 MILLION", TextAt(Stats + "[1]/Value"));
+        TestScene.OpenMenu("StatisticsTab");
+        Assert.Equal("1 MILLION", TestScene.TextAt(Stats + "[1]/Value"));
         TestScene.Tap("Canvas/Menu/StatisticsTab");
 
         // Each long button runs behind the loading screen with its own message.
@@ -281,7 +269,7 @@ public class ScreenTests
         for (int i = 0; i < buttons.GetLength(0); i++)
         {
             Assert.True(TestScene.Tap("Canvas/Shop/" + buttons[i, 0]));
-            Assert.Equal(buttons[i, 1], TextAt("Canvas/Loading/Message"));
+            Assert.Equal(buttons[i, 1], TestScene.TextAt("Canvas/Loading/Message"));
             TestScene.Run(0.5f);
             Assert.False(TestScene.IsActive("Canvas/Loading"));
         }

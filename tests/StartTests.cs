@@ -44,8 +44,7 @@ public class StartTests
         Assert.False(TestScene.Tap(FirstCell + "ExploreButton"));
         Assert.Equal(0, TestScene.Supplies.Quantity);
 
-        first.TimerStartedDateTime = DateTime.UtcNow.AddSeconds(-first.GetActualExplorationDownTime());
-        TestScene.Run(0.5f);
+        TestScene.PayOutTimer(first);
 
         Assert.False(first.IsTimerActive);
         Assert.Equal(value, TestScene.Supplies.Quantity);

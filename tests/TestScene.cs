@@ -4,6 +4,7 @@ using System.Reflection;
 using AssemblyCSharp;
 using BackendClient;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The one scene helper of the tests: a fresh engine, an empty PlayerPrefs file, a fixed random
@@ -67,6 +68,36 @@ public static class TestScene
     public static void Run(float seconds)
     {
         Engine.Run(seconds);
+    }
+
+    public static Currency Currency(string code)
+    {
+        return Player.GetCurrencyMatchingShortCode(code);
+    }
+
+    public static string TextAt(string path)
+    {
+        return GameScene.Find(path).GetComponent<Text>().text;
+    }
+
+    public static void OpenMenu(string tab)
+    {
+        Tap("Canvas/Tabs/MenuTab");
+        Tap("Canvas/Menu/" + tab);
+    }
+
+    /// <summary>Backdates the alien's running timer so it pays out in the next frames.</summary>
+    public static void PayOutTimer(Alien alien)
+    {
+        alien.TimerStartedDateTime = DateTime.UtcNow.AddSeconds(-alien.GetActualExplorationDownTime());
+        Run(0.3f);
+    }
+
+    /// <summary>Backdates the last drop past the planet's interval and lets the drop timer tick.</summary>
+    public static void SpawnDropsOnTheTimer()
+    {
+        Game.TheStatistics.LastSupplyDropTime = DateTime.UtcNow.AddHours(-Game.CurrentPlanet.CurrentSupplyDropIntervalHours - 1);
+        Run(IncentivizationManager.TimerUpdateInterval + 0.1f);
     }
 
     private static void Launch()
