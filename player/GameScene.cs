@@ -76,7 +76,7 @@ public static class GameScene
         BuildTabsAndMenu(canvas, mapScreen, gameManager, menus, indicators);
         BuildLists(canvas, aliens);
         BuildPrompts(canvas, gameManager, menus, map);
-        BuildTutorials(canvas, menus, map, table);
+        BuildTutorials(canvas, gameManager, menus, map, table);
 
         root.SetActive(true);
         return root;
@@ -185,7 +185,8 @@ public static class GameScene
         view.timerText = Label("Timer", timerPanel.transform);
         view.exploreButton = ButtonWith("ExploreButton", cell.transform, view.OnExploreButton);
         view.buyButton = ButtonWith("BuyButton", cell.transform, view.OnBuyButton);
-        // No handler for the alien's information button exists in the scripts (see the report).
+        // The alien's information button: the scripts hold no handler for it (no alien description
+        // view), so it does nothing; it is here for the description tutorial's popover to lift.
         view.descriptionButton = ButtonWith("DescriptionButton", cell.transform, null);
         foreach (Button button in new[] { view.exploreButton, view.buyButton, view.descriptionButton })
         {
@@ -499,17 +500,18 @@ public static class GameScene
 
     #region Tutorials
 
-    private static void BuildTutorials(Transform canvas, MenuAnimationManager m, Map map, Transform alienTable)
+    private static void BuildTutorials(Transform canvas, GameManager game, MenuAnimationManager m, Map map, Transform alienTable)
     {
         Transform parent = Make("Tutorials", canvas).transform;
-        m.GameBackstoryTutorial = Tutorial<InstantTutorialAnimation>(parent, "Backstory",
-            "Your ship crashed on Planet B. Your aliens must explore for supplies.", m);
-        m.SuppliesTutorial = Tutorial<InstantTutorialAnimation>(parent, "Supplies",
-            "Supplies come back from every exploration. Spend them to hire more aliens.", m);
-        m.RelicCurrencyTutorial = Tutorial<InstantTutorialAnimation>(parent, "RelicCurrency",
-            "Relics raise all your income. You get them by warping.", m);
-        m.UnobtaniumTutorial = Tutorial<InstantTutorialAnimation>(parent, "Unobtanium",
-            "Unobtanium buys rare upgrades in the shop.", m);
+        // The start-up chain: each close button moves GameManager's chain on to the next.
+        m.GameBackstoryTutorial = TutorialClosedBy(parent, "Backstory",
+            "Your ship crashed on Planet B. Your aliens must explore for supplies.", game.CloseAutomatedTutorial);
+        m.SuppliesTutorial = TutorialClosedBy(parent, "Supplies",
+            "Supplies come back from every exploration. Spend them to hire more aliens.", game.CloseAutomatedTutorial);
+        m.RelicCurrencyTutorial = TutorialClosedBy(parent, "RelicCurrency",
+            "Relics raise all your income. You get them by warping.", game.CloseAutomatedTutorial);
+        m.UnobtaniumTutorial = TutorialClosedBy(parent, "Unobtanium",
+            "Unobtanium buys rare upgrades in the shop.", game.CloseAutomatedTutorial);
         m.AlienTappingTutorial = Tutorial<InstantTutorialAnimation>(parent, "AlienTapping",
             "Tap Explore to send your alien out for supplies.", m);
         Popover(m.AlienTappingTutorial, TutorialPopover.TutorialType.FirstAlienExploreButton, alienTable);
@@ -565,8 +567,15 @@ public static class GameScene
 
     private static TutorialAnimation MapTutorial(Transform parent, string name, string text, UnityAction close)
     {
-        InstantTutorialAnimation tutorial = Tutorial<InstantTutorialAnimation>(parent, name, text, null);
+        InstantTutorialAnimation tutorial = TutorialClosedBy(parent, name, text, close);
         tutorial.shouldTriggerAliensView = false;
+        return tutorial;
+    }
+
+    /// <summary>An instant tutorial whose close button calls the game script that ends it.</summary>
+    private static InstantTutorialAnimation TutorialClosedBy(Transform parent, string name, string text, UnityAction close)
+    {
+        InstantTutorialAnimation tutorial = Tutorial<InstantTutorialAnimation>(parent, name, text, null);
         ButtonWith("CloseButton", tutorial.transform.Find("Box"), close);
         return tutorial;
     }

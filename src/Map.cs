@@ -51,6 +51,7 @@ public class Map : SingletonBehaviour<Map>
 		}
 			
 		IndicatorController.Instance.CanShowMapIndicator = false;
+		GameManager.Instance.TheStatistics.HasVisitedMapTab = true;
 		// Area views are built once and rebuilt only after ResetMap; each continent collider with
 		// a MapAreaView is bound to the current planet's area of the same AlienShortCode.
 		if(areaViews == null || needsReset)
@@ -228,21 +229,25 @@ public class Map : SingletonBehaviour<Map>
 	}
 
 	/// <summary>
-	/// Disables tutorial.
+	/// Disables tutorial; the map-areas tutorial follows while it is due.
 	/// </summary>
 	public void DisableMapTutorial()
 	{
 		GameManager.Instance.TheStatistics.ShouldUserViewMapTutorial = false;
 		MenuAnimationManager.Instance.ShowTutorial(MenuAnimationManager.Instance.MapTutorial, false);
+		if (GameManager.Instance.TheStatistics.ShouldUserViewMapAreasTutorial)
+			MenuAnimationManager.Instance.ShowTutorial(MenuAnimationManager.Instance.MapAreasTutorial, true);
 	}
 
 	/// <summary>
-	/// Disables tutorial.
+	/// Disables tutorial; the income-slider tutorial follows while it is due.
 	/// </summary>
 	public void DisableMapAreasTutorial()
 	{
 		GameManager.Instance.TheStatistics.ShouldUserViewMapAreasTutorial = false;
 		MenuAnimationManager.Instance.ShowTutorial(MenuAnimationManager.Instance.MapAreasTutorial, false);
+		if (GameManager.Instance.TheStatistics.ShouldUserViewIncomeSliderTutorial)
+			MenuAnimationManager.Instance.ShowTutorial(MenuAnimationManager.Instance.IncomeSliderTutorial, true);
 	}
 
 	/// <summary>

@@ -75,10 +75,10 @@ public class SupplyDropPrompt : MonoBehaviour
         descriptionText.text = "You found " + ReadableNumber.GetShortNumber(good.CurrencyAwarded, "{0:N0}") + " x " + givenCurrency.Name + "!";
         if (givenCurrency != null)
         {
-            givenCurrency.Quantity += good.CurrencyAwarded;
             // Only the supplies currency also counts toward the planet's SuppliesEarned total.
             if (givenCurrency.ShortCode == GameManager.SuppliesCurrencyCode)
                 GameManager.Instance.CurrentPlanet.SuppliesEarned += (double)good.CurrencyAwarded;
+            givenCurrency.Quantity += good.CurrencyAwarded;
         }
     }
 

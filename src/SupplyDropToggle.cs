@@ -15,28 +15,45 @@ public class SupplyDropToggle : MonoBehaviour
 
     private SupplyDrop drop;
 
+    // What the map last said: a tap while it scrolls is part of the scroll, not a tap on the drop.
+    private bool canTapSafely = true;
+
+    void OnEnable()
+    {
+        Map.OnCanTapSafely += Map_OnCanTapSafely;
+    }
+
+    void OnDisable()
+    {
+        Map.OnCanTapSafely -= Map_OnCanTapSafely;
+    }
+
+    private void Map_OnCanTapSafely(bool canTap)
+    {
+        canTapSafely = canTap;
+    }
+
     public void AssignDrop(SupplyDrop supplyDrop)
     {
         drop = supplyDrop;
     }
 
     /// <summary>
-    /// For a Toggle's onValueChanged: switching it on collects the drop.
+    /// For a Toggle's onValueChanged: every flip is a tap, since a tap refused while the map
+    /// scrolls leaves the toggle on.
     /// </summary>
     public void OnToggle(bool isOn)
     {
-        if (isOn)
-        {
-            OnTap();
-        }
+        OnTap();
     }
 
     public void OnTap()
     {
         Planet planet = SingletonBehaviour<GameManager>.Instance.CurrentPlanet;
 
-        // A drop no longer on the planet (already collected, or replaced by a warp) gives nothing.
-        if (drop == null || planet == null || planet.SupplyDrops == null || !planet.SupplyDrops.Remove(drop))
+        // A drop no longer on the planet (already collected, or replaced by a warp) gives nothing,
+        // nor does a tap while the map scrolls.
+        if (!canTapSafely || drop == null || planet == null || planet.SupplyDrops == null || !planet.SupplyDrops.Remove(drop))
         {
             return;
         }

@@ -126,8 +126,8 @@ public class MapTests
         TestScene.StartNewGame();
         TestScene.SpawnDropsOnTheTimer();
 
-        // The map tutorial waits for the backstory to be closed.
-        TestScene.Tap("Canvas/Tutorials/Backstory/Box/CloseButton");
+        // The map tutorial waits for the start-up tutorials to be closed.
+        TestScene.CloseStartUpTutorials();
         TestScene.Tap("Canvas/Tabs/MapTab");
         Assert.Equal("Planet B-002", TestScene.TextAt(MapPath + "Continents/Ikepsky/Name"));
         PolygonCollider2D qympArea = GameScene.Find(MapPath + "Continents/Qymp").GetComponent<PolygonCollider2D>();
@@ -138,12 +138,31 @@ public class MapTests
         TestScene.Tap("Canvas/Tutorials/Map/Box/CloseButton");
         Assert.False(TestScene.IsActive("Canvas/Tutorials/Map/Box"));
         Assert.False(Statistics.ShouldUserViewMapTutorial);
+        Assert.True(Statistics.HasVisitedMapTab);
+
+        // The area tutorials follow, each on the close of the one before.
+        Assert.True(TestScene.IsActive("Canvas/Tutorials/MapAreas/Box"));
+        TestScene.Tap("Canvas/Tutorials/MapAreas/Box/CloseButton");
+        Assert.True(TestScene.IsActive("Canvas/Tutorials/IncomeSlider/Box"));
+        TestScene.Tap("Canvas/Tutorials/IncomeSlider/Box/CloseButton");
+        Assert.False(TestScene.IsActive("Canvas/Tutorials/IncomeSlider/Box"));
 
         // The map moves to bring the continent's centre (-625, 325) to the middle, as far as
         // its edges allow in the 1080 x 1200 viewport.
         TestScene.Tap(MapPath + "Continents/Qymp");
         TestScene.Run(1.2f);
         Assert.Equal(new Vector2(460, -100), ((RectTransform)map).anchoredPosition);
+
+        // A drop tapped while the map scrolls stays closed; once it stands still, it opens.
+        int drops = Planet.SupplyDrops.Count;
+        Map.Instance.scrollRect.velocity = new Vector2(0, 10);
+        TestScene.Run(0.1f);
+        TestScene.Tap(FirstDrop);
+        Assert.False(TestScene.IsActive("Canvas/SupplyDropPrompt"));
+        Map.Instance.scrollRect.velocity = Vector2.zero;
+        TestScene.Run(0.1f);
+        OpenDrop();
+        Assert.Equal(drops - 1, Planet.SupplyDrops.Count);
     }
 
     [Fact]

@@ -47,6 +47,10 @@ public class ScreenTests
         TestScene.OpenMenu("StatisticsTab");
         TestScene.Supplies.Quantity = 2500;
         Assert.Equal("2,500", TestScene.TextAt(Stats + "[1]/Value"));
+        // A payout counts in this session's earnings before the list follows the balance.
+        TestScene.Tap("Canvas/Aliens/Table/AlienCell 1/ExploreButton");
+        TestScene.PayOutTimer(TestScene.Game.CurrentPlanet.Aliens[0]);
+        Assert.Equal("1", TestScene.TextAt(Stats + "[2]/Value"));
         Assert.False(TestScene.IsActive(Stats + "[8]"));
 
         // The store: the catalog's packs without the special offer.
@@ -127,11 +131,14 @@ public class ScreenTests
         Assert.True(shown("OverlordHiring"));
         Assert.Equal(1, scroll.verticalNormalizedPosition);
 
-        // Hiring the overlord closes it and its box on the tab; the next one waits its delay.
+        // Hiring the overlord closes it and its box on the tab.
         TestScene.OpenMenu("OverlordsTab");
         Assert.True(TestScene.IsActive("Canvas/Menu/OverlordsTab/TutorialBox"));
         TestScene.Tap(Overlords + "[1]/BuyButton");
         Assert.False(TestScene.IsActive("Canvas/Menu/OverlordsTab/TutorialBox") || shown("OverlordHiring"));
+        // The start-up chain went to the front meanwhile; once it is closed the next one waits its delay.
+        Assert.True(shown("Supplies"));
+        TestScene.CloseStartUpTutorials();
         TestScene.Run(9.5f);
         Assert.False(shown("HireSecondAlien"));
         TestScene.Run(1f);

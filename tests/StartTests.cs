@@ -32,6 +32,34 @@ public class StartTests
     }
 
     [Fact]
+    public void EachClosedStartUpTutorialOpensTheNextAcrossRestartsUntilTheFirstPayout()
+    {
+        TestScene.StartNewGame();
+        Func<string, bool> shown = name => TestScene.IsActive("Canvas/Tutorials/" + name + "/Box");
+
+        Assert.True(TestScene.Tap("Canvas/Tutorials/Backstory/Box/CloseButton"));
+        Assert.True(shown("Supplies"));
+        TestScene.Restart();
+        Assert.False(shown("Backstory"));
+        Assert.True(shown("Supplies"));
+
+        TestScene.Tap("Canvas/Tutorials/Supplies/Box/CloseButton");
+        Assert.True(shown("RelicCurrency"));
+        TestScene.Tap("Canvas/Tutorials/RelicCurrency/Box/CloseButton");
+        Assert.True(shown("Unobtanium"));
+        TestScene.Tap("Canvas/Tutorials/Unobtanium/Box/CloseButton");
+        Assert.True(shown("AlienTapping"));
+        Assert.True(GameScene.Find(FirstCell + "ExploreButton").GetComponent<Canvas>().overrideSorting);
+
+        // The first payout ends the chain and queues the keep-collecting tutorial.
+        TestScene.Tap(FirstCell + "ExploreButton");
+        TestScene.PayOutTimer(TestScene.Game.CurrentPlanet.Aliens[0]);
+        Statistics statistics = TestScene.Game.TheStatistics;
+        Assert.False(shown("AlienTapping") || statistics.ShouldUserViewAlienTappingTutorial);
+        Assert.True(statistics.ShouldUserViewKeepCollectingTutorial);
+    }
+
+    [Fact]
     public void ExploringPaysTheAliensValueOnceTheTimerRunsOut()
     {
         TestScene.StartNewGame();

@@ -86,6 +86,18 @@ public static class TestScene
         Tap("Canvas/Menu/" + tab);
     }
 
+    /// <summary>
+    /// Closes the start-up tutorials that are open as the player does, in the chain's order; the
+    /// alien-tapping one's close only hides it until the first payout.
+    /// </summary>
+    public static void CloseStartUpTutorials()
+    {
+        foreach (string name in new[] { "Backstory", "Supplies", "RelicCurrency", "Unobtanium", "AlienTapping" })
+        {
+            Tap("Canvas/Tutorials/" + name + "/Box/CloseButton");
+        }
+    }
+
     /// <summary>Backdates the alien's running timer so it pays out in the next frames.</summary>
     public static void PayOutTimer(Alien alien)
     {

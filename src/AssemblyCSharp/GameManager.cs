@@ -494,6 +494,38 @@ public class GameManager : SingletonBehaviour<GameManager>
         }
     }
 
+    /// <summary>
+    /// Close button of the start-up tutorial that is shown (the first pending one): clears its
+    /// flag, sets the next one's, saves and shows the next. The alien-tapping tutorial, last in
+    /// the chain, ends with the first payout.
+    /// </summary>
+    public void CloseAutomatedTutorial() {
+        MenuAnimationManager menus = SingletonBehaviour<MenuAnimationManager>.Instance;
+        TutorialAnimation closed = null;
+
+        if (TheStatistics.ShouldUserViewGameBackstoryTutorial) {
+            TheStatistics.ShouldUserViewGameBackstoryTutorial = false;
+            TheStatistics.ShouldUserViewSuppliesTutorial = true;
+            closed = menus.GameBackstoryTutorial;
+        } else if (TheStatistics.ShouldUserViewSuppliesTutorial) {
+            TheStatistics.ShouldUserViewSuppliesTutorial = false;
+            TheStatistics.ShouldUserViewRelicCurrencyTutorial = true;
+            closed = menus.SuppliesTutorial;
+        } else if (TheStatistics.ShouldUserViewRelicCurrencyTutorial) {
+            TheStatistics.ShouldUserViewRelicCurrencyTutorial = false;
+            TheStatistics.ShouldUserViewUnobtaniumTutorial = true;
+            closed = menus.RelicCurrencyTutorial;
+        } else if (TheStatistics.ShouldUserViewUnobtaniumTutorial) {
+            TheStatistics.ShouldUserViewUnobtaniumTutorial = false;
+            TheStatistics.ShouldUserViewAlienTappingTutorial = true;
+            closed = menus.UnobtaniumTutorial;
+        }
+
+        menus.ShowTutorial(closed, false);
+        Save();
+        ShowAutomatedTutorialsIfNeeded();
+    }
+
     private void MapArea_OnAreaUnlocked(MapArea areaUnlocked) {
         try {
             // Check if the user has unlocked all areas
@@ -637,8 +669,8 @@ public class GameManager : SingletonBehaviour<GameManager>
         double earningsFromOfflineMonsters = ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(SuppliesCurrencyCode).Quantity - startingQuantity;
 
         if (offlineSuppliesEarned != 0) {
-            ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(SuppliesCurrencyCode).Quantity += offlineSuppliesEarned;
             SingletonBehaviour<GameManager>.Instance.CurrentPlanet.SuppliesEarned += offlineSuppliesEarned;
+            ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(SuppliesCurrencyCode).Quantity += offlineSuppliesEarned;
         }
 
         // The prompt reports the offline estimate and the finished-timer payouts together.
@@ -1888,8 +1920,8 @@ public class GameManager : SingletonBehaviour<GameManager>
         SubstractAlienIncomeForArea(ref earnings, monster.ShortCode);
 
         // Give increased supplies
-        ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(SuppliesCurrencyCode).Quantity += earnings;
         CurrentPlanet.SuppliesEarned += earnings;
+        ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(SuppliesCurrencyCode).Quantity += earnings;
 
         // Restart timer if manager is bought
         Manager m = CurrentPlanet.GetManagerForMonster(monster);
