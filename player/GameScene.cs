@@ -207,10 +207,8 @@ public static class GameScene
         GameObject menu = Make("Menu", canvas, false);
         indicators.MenuButtonIndicator = Badge("MenuBadge", ToggleWith("MenuTab", tabs, menu.SetActive));
         indicators.MapButtonIndicator = Badge("MapBadge", ToggleWith("MapTab", tabs, mapScreen.SetActive));
-        // The main screen's ad button: the interstitial reward it would show has no code in the
-        // scripts, so it stays switched off (its badge follows interactable).
-        Button watchAd = ButtonWith("WatchAdButton", tabs, null);
-        watchAd.interactable = false;
+        // The main screen's ad button turns the income bonus on; its badge follows interactable.
+        Button watchAd = ButtonWith("WatchAdButton", tabs, () => RewardManager.Instance.RequestRewardedAdForIncomeBonus());
         indicators.WatchAdButtonIndicator = Badge("WatchAdBadge", watchAd);
         ButtonWith("ProcessOreButton", tabs, gm.OnProcessOre);
         GameObject debug = Make("Debug", canvas, false);

@@ -63,11 +63,13 @@ public class IndicatorController : SingletonBehaviour<IndicatorController>
 	// Use this for initialization
 	void Start ()
 	{
-		// Subscribed in Start but removed in OnDisable, so after a disable and enable these two
+		// Subscribed in Start but removed in OnDisable, so after a disable and enable these four
 		// events are no longer handled; the area-unlocked handler is the reverse, added on each
 		// enable and never removed.
 		GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
 		Planet.OnSuppliesDropped += Planet_OnSuppliesDropped;
+		IncentivizationManager.OnIncentivizedInterstitialTimerChanged += IncentivizationManager_OnIncentivizedInterstitialTimerChanged;
+		IncentivizationManager.OnIncentivizedSupplyDropTimerChanged += IncentivizationManager_OnIncentivizedSupplyDropTimerChanged;
 		// Each badge must be a direct child of its Toggle or Button, or these lookups return null
 		// and Update throws.
 		mapToggle = MapButtonIndicator.transform.parent.GetComponent<Toggle>();
@@ -84,6 +86,24 @@ public class IndicatorController : SingletonBehaviour<IndicatorController>
 	{
 		GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
 		Planet.OnSuppliesDropped -= Planet_OnSuppliesDropped;
+		IncentivizationManager.OnIncentivizedInterstitialTimerChanged -= IncentivizationManager_OnIncentivizedInterstitialTimerChanged;
+		IncentivizationManager.OnIncentivizedSupplyDropTimerChanged -= IncentivizationManager_OnIncentivizedSupplyDropTimerChanged;
+	}
+
+	/// <summary>
+	/// The watch-ad button can be used while the ad's income bonus is off.
+	/// </summary>
+	void IncentivizationManager_OnIncentivizedInterstitialTimerChanged (System.TimeSpan timeSpan)
+	{
+		watchAdButton.interactable = !GameManager.Instance.TheStatistics.IsInterstitialEffectEnabled;
+	}
+
+	/// <summary>
+	/// The map's watch-ad button can be used while supply-drop ad watches remain.
+	/// </summary>
+	void IncentivizationManager_OnIncentivizedSupplyDropTimerChanged (System.TimeSpan timeSpan)
+	{
+		watchAdMapButton.interactable = GameManager.Instance.TheStatistics.NumbersOfTimesWatchedIncentivizedSupplyDropAd < IncentivizationManager.NumberOfTimesCanWatchSupplyDropAd;
 	}
 
 	/// <summary>

@@ -179,7 +179,10 @@ public class EconomyTests
         // Longer ad bonus, claim relics, then the all-aliens speed, which leaves the shop.
         TestScene.Tap(rows + "[2]/BuyButton");
         TestScene.Tap("Canvas/UnobtaniumWarning/OkButton");
-        Assert.Equal(1, IncentivizationManager.Instance.BonusInterstitialInterval);
+        TestScene.Tap("Canvas/Tabs/WatchAdButton");
+        Assert.InRange(TestScene.Game.TheStatistics.InterstitialAdResetTime - DateTime.UtcNow,
+            TimeSpan.FromHours(IncentivizationManager.IncentivizedInterstitialAdIntervalHours + 1).Add(TimeSpan.FromMinutes(-1)),
+            TimeSpan.FromHours(IncentivizationManager.IncentivizedInterstitialAdIntervalHours + 1));
         TestScene.Supplies.TotalQuantity = 1e15;
         TestScene.Tap(rows + "[5]/BuyButton");
         TestScene.Tap("Canvas/UnobtaniumWarning/OkButton");

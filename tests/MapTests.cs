@@ -4,6 +4,7 @@ using System.Linq;
 using AssemblyCSharp;
 using BackendClient;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -189,6 +190,43 @@ public class MapTests
         TestScene.Tap("Canvas/MapScreen/MapAdButton");
         Assert.True(TestScene.IsActive("Canvas/MaxedOutSuppliesWarning"));
         Assert.Equal(drops, Planet.SupplyDrops.Count);
+    }
+
+    [Fact]
+    public void TheWatchAdButtonDoublesIncomeUntilItsResetTimeAndTheMapAdButtonStopsWhenItsWatchesAreUsedUp()
+    {
+        const string watchAd = "Canvas/Tabs/WatchAdButton";
+        const string mapAd = "Canvas/MapScreen/MapAdButton";
+        TestScene.StartNewGame();
+        TestScene.Tap("Canvas/Aliens/Table/AlienCell 1/ExploreButton");
+        TestScene.PayOutTimer(Planet.Aliens[0]);
+        double paid = TestScene.Supplies.Quantity;
+        Assert.True(TestScene.IsActive(watchAd + "/WatchAdBadge"));
+
+        TestScene.Tap(watchAd);
+        TestScene.Tap("Canvas/Aliens/Table/AlienCell 1/ExploreButton");
+        TestScene.PayOutTimer(Planet.Aliens[0]);
+        Assert.Equal(3 * paid, TestScene.Supplies.Quantity);
+        Assert.InRange(Statistics.InterstitialAdResetTime - DateTime.UtcNow,
+            TimeSpan.FromHours(IncentivizationManager.IncentivizedInterstitialAdIntervalHours).Add(TimeSpan.FromMinutes(-1)),
+            TimeSpan.FromHours(IncentivizationManager.IncentivizedInterstitialAdIntervalHours));
+        Assert.False(GameScene.Find(watchAd).GetComponent<Button>().interactable);
+        Assert.False(TestScene.IsActive(watchAd + "/WatchAdBadge"));
+
+        Statistics.InterstitialAdResetTime = DateTime.UtcNow.AddSeconds(-1);
+        TestScene.Run(IncentivizationManager.TimerUpdateInterval + 0.1f);
+        Assert.False(Statistics.IsInterstitialEffectEnabled);
+        Assert.True(TestScene.IsActive(watchAd + "/WatchAdBadge"));
+
+        // The last watch of the cool-down switches the map's ad button off.
+        TestScene.Tap("Canvas/Tabs/MapTab");
+        Assert.True(TestScene.IsActive(mapAd + "/WatchAdMapBadge"));
+        TestScene.Tap(mapAd);
+        Statistics.NumbersOfTimesWatchedIncentivizedSupplyDropAd = IncentivizationManager.NumberOfTimesCanWatchSupplyDropAd - 1;
+        TestScene.Tap("Canvas/MapWatchAdPrompt/OkButton");
+        TestScene.Run(IncentivizationManager.TimerUpdateInterval + 0.1f);
+        Assert.False(GameScene.Find(mapAd).GetComponent<Button>().interactable);
+        Assert.False(TestScene.IsActive(mapAd + "/WatchAdMapBadge"));
     }
 
     [Fact]

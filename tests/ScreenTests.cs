@@ -199,12 +199,6 @@ public class ScreenTests
         TestScene.Tap("Canvas/Tabs/MapTab");
         TestScene.Tap("Canvas/Tabs/MapTab");
         Assert.False(TestScene.IsActive("Canvas/Tabs/MapTab/MapBadge"));
-
-        // The ad badges follow their buttons.
-        Assert.True(badges.WatchAdMapButtonIndicator.activeSelf && !badges.WatchAdButtonIndicator.activeSelf);
-        badges.WatchAdMapButtonIndicator.transform.parent.GetComponent<Button>().interactable = false;
-        TestScene.Run(0.1f);
-        Assert.False(badges.WatchAdMapButtonIndicator.activeSelf);
     }
 
     [Fact]
