@@ -2,9 +2,10 @@ using System;
 using AssemblyCSharp;
 
 /// <summary>
-/// Rewarded ads. A finished income-bonus ad turns the bonus on. A finished supply-drop ad earns one credit; UpdateCredits pays the credits out:
-/// each counts a watch, restarts the ad cool-down and drops supplies on the map. Credits that
-/// arrive before the game is loaded wait for the next UpdateCredits (GameManager.Save calls it).
+/// Rewarded ads. A finished income-bonus ad turns the bonus on. A finished supply-drop ad earns
+/// one credit; UpdateCredits pays the credits out: each counts a watch, restarts the ad cool-down
+/// and drops supplies on the map. Credits that arrive before the game is loaded wait for the next
+/// UpdateCredits (GameManager.Save calls it).
 /// </summary>
 public class RewardManager : SingletonBehaviour<RewardManager>
 {
