@@ -50,11 +50,11 @@ public class FlickeringLight : MonoBehaviour
     void Update ()
     {
 
-        // Adds a sine offset every frame rather than setting it, so scale swings around its start;
-        // with the defaults, up to plus or minus 1 per frame.
+        // A sine offset from the resting scale, so the light flickers around it by up to
+        // plus or minus magnitude.
         float delta = Mathf.Sin(Time.time * speed) * magnitude;
         RectTransform rt = lightImage.rectTransform;
-        rt.localScale += new Vector3(delta, delta, 0);
+        rt.localScale = scale + new Vector3(delta, delta, 0);
 
     }
 }

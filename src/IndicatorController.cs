@@ -63,13 +63,6 @@ public class IndicatorController : SingletonBehaviour<IndicatorController>
 	// Use this for initialization
 	void Start ()
 	{
-		// Subscribed in Start but removed in OnDisable, so after a disable and enable these four
-		// events are no longer handled; the area-unlocked handler is the reverse, added on each
-		// enable and never removed.
-		GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
-		Planet.OnSuppliesDropped += Planet_OnSuppliesDropped;
-		IncentivizationManager.OnIncentivizedInterstitialTimerChanged += IncentivizationManager_OnIncentivizedInterstitialTimerChanged;
-		IncentivizationManager.OnIncentivizedSupplyDropTimerChanged += IncentivizationManager_OnIncentivizedSupplyDropTimerChanged;
 		// Each badge must be a direct child of its Toggle or Button, or these lookups return null
 		// and Update throws.
 		mapToggle = MapButtonIndicator.transform.parent.GetComponent<Toggle>();
@@ -79,11 +72,17 @@ public class IndicatorController : SingletonBehaviour<IndicatorController>
 
 	void OnEnable()
 	{
+		// Paired with OnDisable, so the badges follow these events again after a disable and enable.
+		GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
+		Planet.OnSuppliesDropped += Planet_OnSuppliesDropped;
+		IncentivizationManager.OnIncentivizedInterstitialTimerChanged += IncentivizationManager_OnIncentivizedInterstitialTimerChanged;
+		IncentivizationManager.OnIncentivizedSupplyDropTimerChanged += IncentivizationManager_OnIncentivizedSupplyDropTimerChanged;
 		MapArea.OnAreaUnlocked += MapArea_OnAreaUnlocked;
 	}
 
 	void OnDisable()
 	{
+		MapArea.OnAreaUnlocked -= MapArea_OnAreaUnlocked;
 		GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
 		Planet.OnSuppliesDropped -= Planet_OnSuppliesDropped;
 		IncentivizationManager.OnIncentivizedInterstitialTimerChanged -= IncentivizationManager_OnIncentivizedInterstitialTimerChanged;

@@ -13,8 +13,8 @@ public class ManagerListAdapter : ListAdapter
 
     private void Start()
     {
+        // Heard while hidden too, so a reset clears rows of the old overlords; removed at destroy.
         GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
-        BackendClient.Currency.OnCurrencyQuantityChanged += Currency_OnCurrencyQuantityChanged;
     }
 
     protected override void OnEnable()
@@ -22,14 +22,17 @@ public class ManagerListAdapter : ListAdapter
         // The base runs first so the rows exist before these handlers can refresh them.
         base.OnEnable();
 
-        GameManager.OnPlanetProgressReset += GameManager_OnPlanetProgressReset;
         BackendClient.Currency.OnCurrencyQuantityChanged += Currency_OnCurrencyQuantityChanged;
     }
 
     private void OnDisable()
     {
-        GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
         BackendClient.Currency.OnCurrencyQuantityChanged -= Currency_OnCurrencyQuantityChanged;
+    }
+
+    private void OnDestroy()
+    {
+        GameManager.OnPlanetProgressReset -= GameManager_OnPlanetProgressReset;
     }
 
     private void GameManager_OnPlanetProgressReset()

@@ -142,7 +142,7 @@ public class Map : SingletonBehaviour<Map>
 	/// <summary>
 	/// Anchor position of transform (without zoom and including background size).
 	/// </summary>
-	void TweenXCoordCallback(int value)
+	void TweenXCoordCallback(float value)
 	{
 		rectTransform.anchoredPosition = new Vector2(value, rectTransform.anchoredPosition.y);
 	}
@@ -150,7 +150,7 @@ public class Map : SingletonBehaviour<Map>
 	/// <summary>
 	/// Anchor position of transform (without zoom and including background size).
 	/// </summary>
-	void TweenYCoordCallback(int value)
+	void TweenYCoordCallback(float value)
 	{
 		rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, value);
 	}

@@ -67,9 +67,9 @@ public class SerializationManager {
     }
 
     public static List<T> InitDataList<T>(List<T> objectToLoad, string defaultDataString, string savedDataString) {
-        if (string.IsNullOrEmpty(savedDataString) && objectToLoad == null)
+        if (string.IsNullOrEmpty(savedDataString))
         {
-            return JsonConvert.DeserializeObject <List<T>>(defaultDataString);
+            return InitDataList<T>(objectToLoad, defaultDataString);
         }
         // With saved data present it is used in place of objectToLoad, which is then ignored.
         return GetPatch<T>(JsonConvert.DeserializeObject<List<T>>(savedDataString), defaultDataString);

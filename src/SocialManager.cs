@@ -41,6 +41,7 @@ public class SocialManager : MonoBehaviour
 		//if singlton exists and it isn't the object then destroy it.
 		}else if(instance != this){
 			Destroy (gameObject);
+			return;
 		}
 
 		DontDestroyOnLoad (gameObject);

@@ -72,9 +72,9 @@ public class SupplyDropPrompt : MonoBehaviour
     private void AwardWithCurrency()
     {
         Currency givenCurrency = ClientManager.Instance.TheClient.TheUser.GetCurrencyMatchingShortCode(good.CurrencyShortCode);
-        descriptionText.text = "You found " + ReadableNumber.GetShortNumber(good.CurrencyAwarded, "{0:N0}") + " x " + givenCurrency.Name + "!";
         if (givenCurrency != null)
         {
+            descriptionText.text = "You found " + ReadableNumber.GetShortNumber(good.CurrencyAwarded, "{0:N0}") + " x " + givenCurrency.Name + "!";
             // Only the supplies currency also counts toward the planet's SuppliesEarned total.
             if (givenCurrency.ShortCode == GameManager.SuppliesCurrencyCode)
                 GameManager.Instance.CurrentPlanet.SuppliesEarned += (double)good.CurrencyAwarded;
@@ -95,7 +95,7 @@ public class SupplyDropPrompt : MonoBehaviour
     {
         // The ore tutorial is shown once: the flag is cleared before the prompt is triggered, so
         // later drops skip it.
-        if (good.CurrencyShortCode == GameManager.UnprocessedOreCurrencyCode && GameManager.Instance.TheStatistics.ShouldShowOreTutorial)
+        if (good != null && good.CurrencyShortCode == GameManager.UnprocessedOreCurrencyCode && GameManager.Instance.TheStatistics.ShouldShowOreTutorial)
         {
             GameManager.Instance.TheStatistics.ShouldShowOreTutorial = false;
             MenuAnimationManager.Instance.TriggerUnprocessedOrePrompt();

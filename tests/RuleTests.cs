@@ -43,6 +43,9 @@ public class RuleTests
         List<Alien> shrunk = SerializationManager.InitDataList<Alien>(merged, "[{\"ShortCode\":\"a\"}]");
         Assert.Single(shrunk);
         Assert.Equal(3, shrunk[0].QuantityPurchased);
+
+        // With nothing saved, the list in memory is merged as it stands.
+        Assert.Equal(3, SerializationManager.InitDataList<Alien>(shrunk, defaults, "")[0].QuantityPurchased);
     }
 
     [Fact]

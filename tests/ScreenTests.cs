@@ -20,6 +20,13 @@ public class ScreenTests
         return GameScene.Find(path).GetComponent<T>();
     }
 
+    /// <summary>How many of the overlord list's handlers the balance change event holds.</summary>
+    private static int ListHandlers()
+    {
+        Delegate handlers = (Delegate)typeof(Currency).GetField("OnCurrencyQuantityChanged", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        return handlers.GetInvocationList().Count(x => x.Target is ManagerListAdapter);
+    }
+
     private static void Warp()
     {
         TestScene.Supplies.TotalQuantity = 1e15;
@@ -71,7 +78,9 @@ public class ScreenTests
         Assert.True(second.interactable);
         Assert.True(TestScene.Tap(Overlords + "[1]/BuyButton"));
         Assert.False(TestScene.IsActive(Overlords + "[1]/BuyButton"));
+        Assert.Equal(1, ListHandlers());
         TestScene.Tap("Canvas/Menu/OverlordsTab");
+        Assert.Equal(0, ListHandlers());
         Warp();
         TestScene.Tap("Canvas/Menu/OverlordsTab");
         Assert.False(TestScene.IsActive(Overlords + "[6]"));
@@ -193,7 +202,10 @@ public class ScreenTests
         TestScene.Tap("Canvas/Menu/ShopTab");
         Assert.False(badges.UpgradesButtonIndicator.activeSelf || badges.RelicsButtonIndicator.activeSelf);
 
-        // Supply drops light the map badge; a visit clears it.
+        // Supply drops light the map badge, after the badges were switched off and on too; a
+        // visit clears it.
+        badges.gameObject.SetActive(false);
+        badges.gameObject.SetActive(true);
         TestScene.SpawnDropsOnTheTimer();
         Assert.True(TestScene.IsActive("Canvas/Tabs/MapTab/MapBadge"));
         TestScene.Tap("Canvas/Tabs/MapTab");

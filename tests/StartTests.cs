@@ -130,5 +130,15 @@ public class StartTests
         Assert.InRange(TestScene.Supplies.Quantity - saved, 3590 * perSecond, 3610 * perSecond);
         Assert.True(TestScene.IsActive("Canvas/UpdatePrompt"));
         Assert.Equal("1h", GameScene.Find("Canvas/UpdatePrompt/Hours").GetComponent<UnityEngine.UI.Text>().text);
+
+        // A clock set back a day since the save earns nothing and takes nothing.
+        double before = TestScene.Supplies.Quantity;
+        TestScene.Restart(() =>
+        {
+            JObject statistics = JObject.Parse(PlayerPrefs.GetString(GameManager.StatisticsKey));
+            statistics["LastSavedTime"] = DateTime.UtcNow.AddDays(1);
+            PlayerPrefs.SetString(GameManager.StatisticsKey, statistics.ToString());
+        });
+        Assert.InRange(TestScene.Supplies.Quantity, before, before + first.GetActualExplorationValue());
     }
 }

@@ -871,7 +871,7 @@ public class GameManager : SingletonBehaviour<GameManager>
                     !CurrentPlanet.GetMonsterWithShortCode(u.TheEffect.TargetShortCode).IsPurchased) {
                 continue;
             }
-            if (supplies > u.CurrencyCost)
+            if (supplies >= u.CurrencyCost)
             {
                 supplies -= u.CurrencyCost;
                 sum += u.CurrencyCost;
@@ -1669,7 +1669,7 @@ public class GameManager : SingletonBehaviour<GameManager>
                     }
 
                     //FULL INCOMES POSSIBLE
-                    if (alien.GetActualExplorationDownTime() <= Math.Abs(resultTime)) {
+                    if (alien.GetActualExplorationDownTime() <= resultTime) {
                         // Only whole cycles pay. With 250 s left and a 60 s cycle, 4 payouts are
                         // counted and the spare 10 s earns nothing.
                         timesToIncome += Math.Truncate(resultTime / alien.GetActualExplorationDownTime());

@@ -9,14 +9,13 @@ namespace AssemblyCSharp
         {
             base.UpdateBuyButton();
 
-            // Unowned managers are gray with a visible button. Owned ones hide the button only
-            // when buyButtonText is assigned.
+            // Unowned managers are gray with a visible button. Owned ones hide the button.
             if (!virtualGood.IsPurchased)
             {
                 buyButton.gameObject.SetActive(true);
                 image.color = Color.gray;
             }
-            else if (buyButtonText != null)
+            else
             {
                 buyButton.gameObject.SetActive(false);
                 image.color = Color.white;

@@ -178,9 +178,9 @@ namespace AssemblyCSharp
 				return;
 			}
 
-			// Strictly greater than, so an area already at exactly the cap still gets another
-			// spawn; areas are matched by AlienShortCode, not by reference.
-			if (SupplyDrops.Where (x => x.SpawnArea.AlienShortCode == area.AlienShortCode).Count() > MaxSupplyDropsPerArea)
+			// An area already at the cap gets no more; areas are matched by AlienShortCode, not by
+			// reference.
+			if (SupplyDrops.Where (x => x.SpawnArea.AlienShortCode == area.AlienShortCode).Count() >= MaxSupplyDropsPerArea)
 			{
 				return;
 			}

@@ -33,14 +33,14 @@ namespace AssemblyCSharp
 					userStatistics.Add(new UserStatistic(SuppliesAvailableName, ReadableNumber.GetShortNumber(suppliesCurrency.Quantity, DecimalFormat)));
 				}
 
-				// Every unlocked planet adds its own row under the same name, and ParseData folds
-				// rows with an equal name into one, so only the first such planet's value is
-				// shown.
+				// One row for the session: the supplies earned on every unlocked planet together.
+				double suppliesThisSession = 0;
 				foreach (Planet planet in GameManager.Instance.Planets) {
 					if(planet.IsUnlocked){
-						userStatistics.Add(new UserStatistic(SuppliesThisSessionName, ReadableNumber.GetShortNumber(planet.SuppliesEarned, DecimalFormat)));
+						suppliesThisSession += planet.SuppliesEarned;
 					}		
 				}
+				userStatistics.Add(new UserStatistic(SuppliesThisSessionName, ReadableNumber.GetShortNumber(suppliesThisSession, DecimalFormat)));
 
 				// Looks the supplies currency up again without the null check made above, so a
 				// missing currency throws here.

@@ -4,11 +4,8 @@
 // from "from" to "to" over "time" seconds (default 1) with easeOutQuad (whatever "easetype" says)
 // and calls the "onupdate" method by name with the current value on every component
 // of "onupdatetarget" (default: the target) that declares it; the last call gets exactly "to";
-// then the component removes itself.
-// Deliberate difference from the asset: the asset sends the value with SendMessage, so a method
-// whose parameter is not a float (e.g. the game's Map.TweenXCoordCallback(int)) would not accept
-// it. Here the value is converted to the method's parameter type with Convert.ChangeType (to int
-// it rounds to the nearest whole number, halves to even), so such callbacks do get called.
+// then the component removes itself. As with the asset's SendMessage, a method whose one
+// parameter does not take a float is not called: an error is logged instead.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -121,8 +118,12 @@ public class iTween : MonoBehaviour
             object[] arguments = null;
             if (parameters.Length == 1)
             {
-                Type parameterType = parameters[0].ParameterType;
-                arguments = new object[] { parameterType.IsAssignableFrom(typeof(float)) ? (object)value : Convert.ChangeType(value, parameterType) };
+                if (!parameters[0].ParameterType.IsAssignableFrom(typeof(float)))
+                {
+                    Debug.LogError("iTween: " + component.GetType().Name + "." + updateMethod + " does not take a float");
+                    continue;
+                }
+                arguments = new object[] { value };
             }
             method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, arguments, null);
         }
