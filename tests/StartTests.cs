@@ -12,6 +12,17 @@ public class StartTests
 {
     private const string FirstCell = "Canvas/Aliens/Table/AlienCell 1/";
 
+    /// <summary>Restarts the game with the save's LastSavedTime set to that time.</summary>
+    private static void RestartSavedAt(DateTime lastSaved)
+    {
+        TestScene.Restart(() =>
+        {
+            JObject statistics = JObject.Parse(PlayerPrefs.GetString(GameManager.StatisticsKey));
+            statistics["LastSavedTime"] = lastSaved;
+            PlayerPrefs.SetString(GameManager.StatisticsKey, statistics.ToString());
+        });
+    }
+
     [Fact]
     public void NewGameGivesTheFirstAlienShowsTheBackstoryAndRunsTheTimers()
     {
@@ -119,12 +130,7 @@ public class StartTests
         Assert.True(first.GetIsManagerPurchased());
         double perSecond = first.GetActualExplorationValue() / first.GetActualExplorationDownTime();
 
-        TestScene.Restart(() =>
-        {
-            JObject statistics = JObject.Parse(PlayerPrefs.GetString(GameManager.StatisticsKey));
-            statistics["LastSavedTime"] = DateTime.UtcNow.AddHours(-1);
-            PlayerPrefs.SetString(GameManager.StatisticsKey, statistics.ToString());
-        });
+        RestartSavedAt(DateTime.UtcNow.AddHours(-1));
         double saved = 1000 - TestScene.Game.CurrentPlanet.Managers[0].CurrencyCost;
 
         Assert.InRange(TestScene.Supplies.Quantity - saved, 3590 * perSecond, 3610 * perSecond);
@@ -133,12 +139,7 @@ public class StartTests
 
         // A clock set back a day since the save earns nothing and takes nothing.
         double before = TestScene.Supplies.Quantity;
-        TestScene.Restart(() =>
-        {
-            JObject statistics = JObject.Parse(PlayerPrefs.GetString(GameManager.StatisticsKey));
-            statistics["LastSavedTime"] = DateTime.UtcNow.AddDays(1);
-            PlayerPrefs.SetString(GameManager.StatisticsKey, statistics.ToString());
-        });
+        RestartSavedAt(DateTime.UtcNow.AddDays(1));
         Assert.InRange(TestScene.Supplies.Quantity, before, before + first.GetActualExplorationValue());
     }
 }
