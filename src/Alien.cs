@@ -162,7 +162,7 @@ public class Alien : VirtualGood
         // Inverts the geometric cost sum to find the largest affordable count. Coefficient must be
         // above 1. Example: cost 10, coefficient 2, 0 owned, 70 supplies: log2(70*1/10 + 1) = 3,
         // and 10+20+40 = 70.
-        double n = Math.Log((double)currency.Quantity * (Coefficient - 1) / CurrencyCost + Math.Pow(Coefficient, QuantityPurchased)) / Math.Log(Coefficient) - QuantityPurchased;
+        double n = Math.Log(currency.Quantity * (Coefficient - 1) / CurrencyCost + Math.Pow(Coefficient, QuantityPurchased)) / Math.Log(Coefficient) - QuantityPurchased;
         // Returns at least 1, even when nothing is affordable.
         return Math.Max(1, (int)n);
     }

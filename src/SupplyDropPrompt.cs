@@ -77,7 +77,7 @@ public class SupplyDropPrompt : MonoBehaviour
             descriptionText.text = "You found " + ReadableNumber.GetShortNumber(good.CurrencyAwarded, "{0:N0}") + " x " + givenCurrency.Name + "!";
             // Only the supplies currency also counts toward the planet's SuppliesEarned total.
             if (givenCurrency.ShortCode == GameManager.SuppliesCurrencyCode)
-                GameManager.Instance.CurrentPlanet.SuppliesEarned += (double)good.CurrencyAwarded;
+                GameManager.Instance.CurrentPlanet.SuppliesEarned += good.CurrencyAwarded;
             givenCurrency.Quantity += good.CurrencyAwarded;
         }
     }

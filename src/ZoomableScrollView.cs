@@ -7,9 +7,9 @@ public class ZoomableScrollView : MonoBehaviour
 
     ScrollRect scrollRect;
     public GameObject scrollContent;
-    public float maxScale = (float)2;
-    public float minScale = (float)1;
-    public float zoomSpeed = (float)0.25;
+    public float maxScale = 2f;
+    public float minScale = 1f;
+    public float zoomSpeed = 0.25f;
 
     // Use this for initialization
     void Start()

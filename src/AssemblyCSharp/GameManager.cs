@@ -1356,7 +1356,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 		// Each win adds the maximum digit count, so while digits stay below that maximum any extra
 		// win outranks more supplies in a run. With 21 digits and 2 wins the score is 21 + 2 *
 		// max.
-		int adjustedScore = (int)digitsOfEarnings  + TheStatistics.NumberOfWins * (int) ReadableNumber.MaxNumberOfDigits;
+		int adjustedScore = (int)digitsOfEarnings  + TheStatistics.NumberOfWins * ReadableNumber.MaxNumberOfDigits;
 		SocialManager.instance.SubmitScore(LeaderboadRankId, adjustedScore);
     }
 
@@ -1631,8 +1631,7 @@ public class GameManager : SingletonBehaviour<GameManager>
         if (TheStatistics != null) {
             // Negative when the device clock is earlier than the saved UTC time. Callers handle
             // that case.
-            TimeSpan timeSpan = System.DateTime.UtcNow - TheStatistics.LastSavedTime;
-            return timeSpan;
+            return System.DateTime.UtcNow - TheStatistics.LastSavedTime;
         }
         return new TimeSpan();
     }
